@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+
+namespace Ixtania.XForms.Controls
+{
+    /// <summary>
+    /// Return key variants that a custom entry can request.
+    /// </summary>
+    public enum CustomReturnButtonEnum
+    {
+        DEFAULT,
+        SEARCH,
+        GO,
+        NEXT,
+        SEND
+    }
+}

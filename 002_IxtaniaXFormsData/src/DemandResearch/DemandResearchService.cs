@@ -1,0 +1,28 @@
+using System;
+using Ixtania.XForms.Data.Interfaces.DemandResearch;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace Ixtania.XForms.Data.DemandResearch {
+  /// <summary>
+  /// Sends a request to research a company; the server needs the current session.
+  /// </summary>
+  public class DemandResearchService : BaseService, IDemandResearchService {
+
+    private const string VIGILANCIA_URI = "informe/solicita-investigado";
+
+    public async Task<DemandResearchResult> DemandResearchAsync(DemandResearchRequestModel model) {
+
+      var parameters = new UrlParameters();
+
+      // SessionData is read without a null check, so this call needs a logged-in session.
+      parameters.Add("u", sSessionService.SessionData.COD_USUARIO);
+      parameters.Add("s", sSessionService.SessionData.ID_SESION);
+      parameters.Add("cif", model.Company_CIF);
+      parameters.Add("p", model.Request);
+      parameters.Add("t", model.Company_Phone);
+
+      return await GetAsync<DemandResearchResult>(VIGILANCIA_URI, parameters);
+    }
+  }
+}

@@ -1,0 +1,44 @@
+using System.Net.Http;
+using Ixtania.XForms.Data.Interfaces.Platform;
+using System.Threading.Tasks;
+
+namespace Ixtania.XForms.Data
+{
+		/// <summary>
+		/// HTTP client factory.
+		/// </summary>
+		public class HttpClientFactory: IHttpClientFactory
+		{
+				private class myHch : HttpClientHandler
+				{
+					protected override Task<HttpResponseMessage> SendAsync (HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
+					{
+						
+
+						return base.SendAsync (request, cancellationToken);
+					}
+				}
+				private static HttpClient httpClient;
+
+				public  HttpClientFactory()
+				{
+				}
+
+				/// <summary>
+				/// Returns a default HttpClient as a singleton.
+				/// </summary>
+				/// <returns>The default.</returns>
+				public HttpClient Default()
+				{
+						if (httpClient == null) {
+								httpClient = new HttpClient(new myHch() {
+										AllowAutoRedirect = false
+								});
+
+					
+						}
+
+						return httpClient;
+				}
+		}
+}

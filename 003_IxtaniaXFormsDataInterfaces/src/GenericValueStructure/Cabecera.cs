@@ -1,0 +1,8 @@
+namespace Ixtania.XForms.Data.Interfaces.GenericValueStructure
+{
+	public class Cabecera
+	{
+		public string literal { get; set; }
+		public Values Valores{ get; set; }
+	}
+}

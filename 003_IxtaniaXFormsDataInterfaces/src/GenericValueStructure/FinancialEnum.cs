@@ -1,0 +1,20 @@
+namespace Ixtania.XForms.Data.Interfaces.GenericValueStructure
+{
+	#region FinancialEnum
+
+	/// <summary>
+	/// Ixtaniation about a financial tab group
+	/// </summary>
+	public enum FinancialEnum
+	{
+		/// <summary>
+		/// NONE marks no financial tab group selected.
+		/// </summary>
+		NONE,
+		ACTIVO_PASIVO,
+		VENTAS_RESULTADOS,
+		RATIOS
+	}
+
+	#endregion
+}

@@ -1,0 +1,14 @@
+using Android.Provider;
+using Android.Net;
+using Ixtania.XForms.Data.Interfaces.Platform;
+
+namespace Ixtania.XForms.Droid.Platform
+{
+    public class NotificationService : INotificationService
+    {
+        /// <summary>
+        /// Always reports enabled. The system notification setting is not consulted.
+        /// </summary>
+        public bool AreNotificationsEnabled => true;
+    }
+}

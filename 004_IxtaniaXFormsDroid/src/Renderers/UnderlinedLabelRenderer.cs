@@ -1,0 +1,21 @@
+using Android.Content;
+using Android.Graphics;
+using Ixtania.XForms.Droid.Renderers;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Ixtania.XForms.Droid.Renderers
+{
+    public class UnderlinedLabelRenderer : LabelRenderer
+    {
+        protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
+        {
+            base.OnElementChanged(e);
+            if (Control != null)
+            {
+                // Assigning replaces all paint flags, so any other flags set earlier are dropped.
+                Control.PaintFlags = PaintFlags.UnderlineText;
+            }
+        }
+    }
+}
