@@ -40,7 +40,7 @@ namespace Ixtania.XForms.Data
 				/// Equivalent to: "https://services.example/app-movil/"
 				/// 
 				/// </summary>
-				protected const string BASE_URL = "https://services.example/app-movil/";
+				protected static string BASE_URL => Environment.GetEnvironmentVariable ("IXTANIA_BASE_URL") ?? "https://services.example/app-movil/";
 
 				private const string WEBSERVICE_RESPONSE_ENCODING = "windows-1252";
 				private const string SESSION_PARAMETER_NAME = "s";

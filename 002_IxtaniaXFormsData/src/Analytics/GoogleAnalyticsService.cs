@@ -77,7 +77,7 @@ namespace Ixtania.XForms.Data.Analytics {
     /// Tracks a free-form screen path through the dynamic case.
     /// </summary>
     public void TrackScreen(string url) {
-      TrackScreen(EAnalyticsScreenTrack.dynamic, url);
+      TrackScreen(EAnalyticsScreenTrack.Web, url);
     }
 
     /// <summary>
@@ -87,43 +87,43 @@ namespace Ixtania.XForms.Data.Analytics {
     private void TrackScreen(EAnalyticsScreenTrack screen, string url) {
       switch (screen) {
         // Only this case uses url; the other cases ignore it.
-        case EAnalyticsScreenTrack.dynamic:
+        case EAnalyticsScreenTrack.Web:
           mAnalyticsService.TrackScreenView(url);
           break;
-        case EAnalyticsScreenTrack.empresa_ficha_administradores:
+        case EAnalyticsScreenTrack.AdministratorCard:
           mAnalyticsService.TrackScreenView("administrador/ficha");
           break;
-        case EAnalyticsScreenTrack.empresa_informe_administradores:
+        case EAnalyticsScreenTrack.AdministratorReport:
           mAnalyticsService.TrackScreenView("administrador/informe");
           break;
-        case EAnalyticsScreenTrack.empresa_lista_administradores:
+        case EAnalyticsScreenTrack.AdministratorSearch:
           mAnalyticsService.TrackScreenView("administrador/busqueda");
           break;
-        case EAnalyticsScreenTrack.usuario_cambio_clave:
+        case EAnalyticsScreenTrack.ChangePassword:
           mAnalyticsService.TrackScreenView("usuario/cambioClave");
           break;
-        case EAnalyticsScreenTrack.empresa_ficha_empresas:
+        case EAnalyticsScreenTrack.CompanyCard:
           mAnalyticsService.TrackScreenView("empresa/ficha");
           break;
-        case EAnalyticsScreenTrack.empresa_informe_empresas:
+        case EAnalyticsScreenTrack.CompanyReport:
           mAnalyticsService.TrackScreenView("empresa/informe");
           break;
-        case EAnalyticsScreenTrack.empresa_lista_empresas:
+        case EAnalyticsScreenTrack.CompanySearch:
           mAnalyticsService.TrackScreenView("empresa/busqueda");
           break;
-        case EAnalyticsScreenTrack.usuario_login:
+        case EAnalyticsScreenTrack.Login:
           mAnalyticsService.TrackScreenView("usuario/login");
           break;
-        case EAnalyticsScreenTrack.empresa_formulario_investigacion_demanda:
+        case EAnalyticsScreenTrack.Research:
           mAnalyticsService.TrackScreenView("empresa/investigar");
           break;
-        case EAnalyticsScreenTrack.usuario_recordar_clave:
+        case EAnalyticsScreenTrack.UserData:
           mAnalyticsService.TrackScreenView("usuario/datos");
           break;
-        case EAnalyticsScreenTrack.usuario_vigilancia:
+        case EAnalyticsScreenTrack.Wallet:
           mAnalyticsService.TrackScreenView("usuario/cartera");
           break;
-        case EAnalyticsScreenTrack.usuario_intro:
+        case EAnalyticsScreenTrack.Welcome:
           mAnalyticsService.TrackScreenView("usuario/welcome");
           break;
         default:

@@ -8,7 +8,6 @@ using Ixtania.XForms.Data.Platform;
 using Ixtania.XForms.Data.Exceptions;
 using Ixtania.XForms.Data.Interfaces.Countries;
 using Ixtania.XForms.Data.Interfaces.Platform;
-using Ixtania.XForms.Data.Interfaces.Session.Model;
 using Ixtania.XForms.Data.Interfaces.Countries.Model;
 
 namespace Ixtania.XForms.Data.Countries

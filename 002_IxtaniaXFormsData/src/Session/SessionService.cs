@@ -50,9 +50,9 @@ namespace Ixtania.XForms.Data.Session
 						if (sesion != null) {
 								SessionData = sesion;
 								Session = SessionData.ID_SESION;
-								return UserType.STAFF;
+								return UserType.REGISTERED;
 						} else {
-								return UserType.PUBLIC;
+								return UserType.GUEST;
 						}
 				}
 

@@ -13,7 +13,10 @@ namespace Ixtania.XForms.Data.Interfaces.GenericValueStructure
 		NONE,
 		ACTIVO_PASIVO,
 		VENTAS_RESULTADOS,
-		RATIOS
+		RATIOS,
+		VALORES_BURSATILES_RIESGO,
+		VALORES_BURSATILES,
+		BASICOS
 	}
 
 	#endregion

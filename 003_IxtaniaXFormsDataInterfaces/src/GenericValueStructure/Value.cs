@@ -55,6 +55,21 @@ namespace Ixtania.XForms.Data.Interfaces.GenericValueStructure
                 FinancialType = FinancialEnum.RATIOS;
                 return;
             }
+            if (value == FinancialEnum.VALORES_BURSATILES_RIESGO.ToString())
+            {
+                FinancialType = FinancialEnum.VALORES_BURSATILES_RIESGO;
+                return;
+            }
+            if (value == FinancialEnum.VALORES_BURSATILES.ToString())
+            {
+                FinancialType = FinancialEnum.VALORES_BURSATILES;
+                return;
+            }
+            if (value == FinancialEnum.BASICOS.ToString())
+            {
+                FinancialType = FinancialEnum.BASICOS;
+                return;
+            }
         }
     }
 }
