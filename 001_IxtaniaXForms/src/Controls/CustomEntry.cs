@@ -23,5 +23,15 @@ namespace Ixtania.XForms.Controls
         {
             this.returnButton = returnButton;
         }
+
+        public void SetEntryFocus()
+        {
+            Focus();
+        }
+
+        public void SetEntryUnfocus()
+        {
+            Unfocus();
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace Ixtania.XForms.Controls
 			titleLabel.SetBinding (Label.TextProperty, "Title");  
 			// Bound to the view's own BindingContext, so a bound "Background" value replaces the
 			// white set above; until one resolves, white stays.
-			SetBinding (Xamarin.Forms.VisualElement.BackgroundColorProperty, "Background");
+			this.SetBinding (Xamarin.Forms.VisualElement.BackgroundColorProperty, "Background");
 
 			var stack = new StackLayout();
 				// CenterAndExpand lets the stack take spare height and sit mid-screen.

@@ -34,7 +34,7 @@ namespace Ixtania.XForms.Controls
         /// <summary>
         /// The far edges are rect.Width and rect.Height themselves, not offset by rect.X or rect.Y.
         /// </summary>
-        private void DrawInternal(ICanvas canvas, Rect rect)
+        private void DrawInternal(ICanvas canvas, NGraphics.Rect rect)
         {
             double x = rect.X;
             double y = rect.Y;

@@ -10,7 +10,6 @@ using Ixtania.XForms.Data.Interfaces.Platform;
 
 namespace Ixtania.XForms.Popups
 {
-    [XamlFilePath("Popups/PasswordDialog.xaml")]
     public partial class PasswordDialog : PopupBase
     {
         /// <summary>

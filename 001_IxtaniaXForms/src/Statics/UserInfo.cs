@@ -45,7 +45,7 @@ namespace Ixtania.XForms.Statics
 
         public static void LoginAsCustomer(ISessionService sessionService)
         {
-            Type = UserType.LIMITED;
+            Type = UserType.CUSTOMER;
             // Blocks until the device UID has been read, because this method is synchronous.
             DeviceUID = sessionService.GetDeviceUid().Result;
             Session = sessionService;
@@ -57,7 +57,7 @@ namespace Ixtania.XForms.Statics
             // Only the stored data and the user type are cleared. Session and DeviceUID keep their
             // last values.
             SessionData = null;
-            Type = UserType.UNKNON;
+            Type = UserType.GUEST;
         }
 
         public static bool AdvancedOptions
@@ -94,7 +94,7 @@ namespace Ixtania.XForms.Statics
 
                 switch (Type)
                 {
-                    case UserType.LIMITED:
+                    case UserType.CUSTOMER:
                     case UserType.REGISTERED:
                         App.Current.GoToBrowser();
                         break;

@@ -131,7 +131,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 			return plotView;
         }
 
-		protected override void OnChildRemoved(Element child)
+		protected override void OnChildRemoved(Xamarin.Forms.Element child)
 		{
             base.OnChildRemoved(child);
 		}

@@ -1,4 +1,3 @@
-using Ixtania.XForms.Controls.InfoGroups;
 using Ixtania.XForms.ViewModels.InfoBlocks;
 using Xamarin.Forms;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Ixtania.XForms.Statics;
 using Ixtania.XForms.ViewModels.InfoBlocks;
-using Ixtania.XForms.Converters;
 using Ixtania.XForms.Data.Interfaces.GenericValueStructure;
 
 namespace Ixtania.XForms.Controls.InfoBlocks
@@ -418,7 +417,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                 // Non-scale elements are assumed to be TextInfoControl. They are rebuilt with
                 // smaller font sizes for the horizontal header.
                 view = new TextInfoControl(((TextInfoControl)view).Info, false, false, 16, 12, false);
-                view.IsClippedToBounds = true;
+                ((TextInfoControl)view).IsClippedToBounds = true;
                 elementsWrap.Children.Add(view);
             }
         }

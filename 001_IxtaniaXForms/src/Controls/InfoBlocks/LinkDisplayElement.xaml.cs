@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Ixtania.XForms.Localization;
 using Ixtania.XForms.Statics;
 using Ixtania.XForms.Utils;
-using Ixtania.XForms.Utils.Async;
 using Ixtania.XForms.Utils.Enum;
 using Ixtania.XForms.ViewModels.Base;
 using Ixtania.XForms.ViewModels.InfoBlocks;

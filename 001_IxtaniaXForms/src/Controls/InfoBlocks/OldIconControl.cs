@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using Ixtania.XForms.Controls.InfoGroups;
 using Ixtania.XForms.ViewModels.InfoBlocks;
 using Ixtania.XForms.Statics;
 using CarouselView.FormsPlugin.Abstractions;

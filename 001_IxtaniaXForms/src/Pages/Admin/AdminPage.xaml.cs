@@ -4,20 +4,17 @@ using System.Threading.Tasks;
 using CarouselView.FormsPlugin.Abstractions;
 using Ixtania.XForms.Controls;
 using Ixtania.XForms.Controls.InfoBlocks;
-using Ixtania.XForms.Controls.Toolbar;
 using Ixtania.XForms.Localization;
 using Ixtania.XForms.Statics;
 using Ixtania.XForms.Utils;
 using Ixtania.XForms.ViewModels.Admin;
 using Ixtania.XForms.ViewModels.InfoBlocks;
-using Ixtania.XForms.ViewModels.Toolbar;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using xf.popups;
 
 namespace Ixtania.XForms.Pages.Admin
 {
-	[XamlFilePath("Pages/Admin/AdminPage.xaml")]
   public partial class AdminPage : AdminPageXaml
   {
 	#region Fields

@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using System.Threading;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using com.lbsteam.expandograms;
 using Ixtania.XForms.ViewModels.Browser;
 using Ixtania.XForms.Controls;
 using Ixtania.XForms.Data.Exceptions;
@@ -12,7 +10,6 @@ using Ixtania.XForms.Localization;
 using Ixtania.XForms.Statics;
 using Ixtania.XForms.Data.Interfaces.Platform;
 using xf.popups;
-using Ixtania.XForms.Data.Models.Browse;
 using Ixtania.XForms.Utils;
 using System.Linq;
 

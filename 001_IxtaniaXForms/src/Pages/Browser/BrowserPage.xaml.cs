@@ -1,12 +1,8 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using com.lbsteam.expandograms;
-using Ixtania.XForms.Data.Models.Browse;
 using Ixtania.XForms.Controls;
-using Ixtania.XForms.Data.Models.Companies;
 using Ixtania.XForms.ViewModels.Browser;
-using Ixtania.XForms.ViewModels.Administrators;
 using Ixtania.XForms.Statics;
 using Ixtania.XForms.ViewModels.Company;
 using Ixtania.XForms.Pages.Base;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtania.XForms.Controls;
-using Ixtania.XForms.Controls.SwipeContentView;
+using static Ixtania.XForms.Controls.SwipeContentView;
 using Ixtania.XForms.Localization;
 using Ixtania.XForms.Pages.Base;
 using Ixtania.XForms.Utils;
@@ -23,7 +23,6 @@ using ValueChangedEventArgs = Ixtania.XForms.Controls.SegmentedControl.ValueChan
 
 namespace Ixtania.XForms.Pages.Browser
 {
-    [XamlFilePath("Pages/Browser/CompanyBrowsePage.xaml")]
     public partial class CompanyBrowsePage : CompanyBrowsePageXaml
     {
         /// <summary>

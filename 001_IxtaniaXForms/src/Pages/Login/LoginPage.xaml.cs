@@ -1,10 +1,7 @@
 using System;
 using System.Threading;
-using Ixtania.XForms.Content;
 using Ixtania.XForms.Localization;
 using Ixtania.XForms.Pages.Utils;
-using Ixtania.XForms.Pages.Widgets;
-using Ixtania.XForms.Services;
 using Ixtania.XForms.Statics;
 using Ixtania.XForms.UserProfile;
 using Ixtania.XForms.ViewModels.Login;

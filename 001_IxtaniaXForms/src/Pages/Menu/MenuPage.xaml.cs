@@ -1,14 +1,9 @@
 using System;
 using System.Threading;
-using Ixtania.XForms.DataManagement.DataModel;
 using Ixtania.XForms.Localization;
 using Ixtania.XForms.Pages.Login;
-using Ixtania.XForms.Pages.MyAccount;
 using Ixtania.XForms.Pages.RootNavigation;
 using Ixtania.XForms.Pages.Utils;
-using Ixtania.XForms.Pages.Widgets;
-using Ixtania.XForms.Services;
-using Ixtania.XForms.Settings;
 using Ixtania.XForms.Statics;
 using Ixtania.XForms.UserProfile;
 using Ixtania.XForms.Utils;

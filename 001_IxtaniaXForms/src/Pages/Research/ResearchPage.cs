@@ -1,6 +1,5 @@
 using System;
 
-using Ixtania.XForms.Extensions;
 using Ixtania.XForms.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

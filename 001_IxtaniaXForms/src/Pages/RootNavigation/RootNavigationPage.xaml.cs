@@ -1,4 +1,3 @@
-using Ixtania.XForms.Content;
 using Ixtania.XForms.Data.Interfaces.User;
 using Ixtania.XForms.Pages.Menu;
 using Ixtania.XForms.UserProfile;

@@ -1,13 +1,11 @@
 using System;
 
-using Ixtania.XForms.Extensions;
 using Ixtania.XForms.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ixtania.XForms.Wallet;
 using Ixtania.XForms.Localization;
 using System.Linq;
-using Ixtania.XForms.ViewModels.Wallet;
 namespace Ixtania.XForms.Pages.Wallet
 {
     public abstract class WalletPageXaml : ModelBoundContentPage<WalletViewModel>

@@ -1,11 +1,7 @@
 using Xamarin.Forms;
-using Ixtania.XForms.Abstractions;
 using Ixtania.XForms.Controls;
-using Ixtania.XForms.Extensions;
-using Ixtania.XForms.Pages.Dashboard;
 using Ixtania.XForms.Pages.Login;
 using Ixtania.XForms.Pages.Menu;
-using Ixtania.XForms.Renderers;
 using Ixtania.XForms.ViewModels;
 using Ixtania.XForms.ViewModels.Login;
 using Ixtania.XForms.ViewModels.Welcome;

@@ -1,7 +1,6 @@
 using System;
 
 using Xamarin.Forms;
-using Ixtania.XForms.Content;
 using Ixtania.XForms.Localization;
 using Ixtania.XForms.Pages.Login;
 using Ixtania.XForms.Pages.Utils;

@@ -17,7 +17,6 @@ using Ixtania.XForms.Utils;
 using Ixtania.XForms.ViewModels.Base;
 using Ixtania.XForms.ViewModels.Company;
 using Ixtania.XForms.ViewModels.Admin;
-using Ixtania.XForms.Resources;
 using Ixtania.XForms.Localization;
 using Xamarin.Forms;
 using System.Threading;

@@ -9,7 +9,6 @@ using Ixtania.XForms.Data.Interfaces.Provinces.Model;
 using Ixtania.XForms.ViewModels.Base;
 using Ixtania.XForms.ViewModels.Company;
 using Ixtania.XForms.ViewModels.Admin;
-using Ixtania.XForms.Data.Interfaces.GamificationQuizz.Model;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

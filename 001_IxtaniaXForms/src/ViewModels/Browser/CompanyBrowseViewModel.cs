@@ -5,7 +5,6 @@ using Ixtania.XForms.Data.Interfaces.Browser.CompanyBrowse;
 using Ixtania.XForms.Data.Interfaces.Browser.CompanyBrowse.Model;
 using Ixtania.XForms.Data.Interfaces.Common.Model;
 using Ixtania.XForms.Data.Interfaces.Company;
-using Ixtania.XForms.Data.Interfaces.Person;
 using Ixtania.XForms.Data.Interfaces.Provinces;
 using Ixtania.XForms.Data.Interfaces.Provinces.Model;
 using Ixtania.XForms.Localization;

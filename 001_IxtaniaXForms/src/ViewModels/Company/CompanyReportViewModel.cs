@@ -3,8 +3,6 @@ using Ixtania.XForms.Data.Interfaces.Company.Model;
 using Ixtania.XForms.ViewModels.InfoBlocks;
 using Ixtania.XForms.Data.Interfaces.GenericValueStructure;
 using Ixtania.XForms.ViewModels.Base;
-using Ixtania.XForms.Data.Interfaces.BackOffice;
-using Ixtania.XForms.Data.Interfaces.OOVV;
 using Ixtania.XForms.Data.Interfaces.Company;
 using Ixtania.XForms.Data.Interfaces.Platform;
 using Xamarin.Forms;

@@ -243,7 +243,7 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
                         Cabecera = group.cabecera
                     };
                 }
-                else if (type == LayoutType.SIMPLE_SCROLL)
+                else if (type == LayoutType.HORIZONTAL_SCROLL)
                 {
                     // Horizontal slides always get Level 3, whatever the actual depth is.
                     infoGroup = new HorizontalSlideInfoGroup

@@ -1,5 +1,4 @@
 using Ixtania.XForms.Controls.InfoBlocks;
-using Ixtania.XForms.Data.Exceptions.UI;
 using Ixtania.XForms.Data.Interfaces.Common.Model;
 using Ixtania.XForms.Statics;
 using System;
