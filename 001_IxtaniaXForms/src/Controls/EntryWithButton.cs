@@ -14,11 +14,11 @@ namespace Ixtania.XForms.Controls
 
         public Action buttonAction { get; set; }
 
-        private readonly CustomEntry entry;
+        private readonly Entry entry;
 
         public EntryWithButton()
         {
-            entry = new CustomEntry { HorizontalOptions = LayoutOptions.FillAndExpand };
+            entry = new Entry { HorizontalOptions = LayoutOptions.FillAndExpand };
             entry.SetBinding(Entry.TextProperty, new Binding(nameof(Text), BindingMode.TwoWay, source: this));
             entry.SetBinding(Entry.PlaceholderProperty, new Binding(nameof(Placeholder), source: this));
 
