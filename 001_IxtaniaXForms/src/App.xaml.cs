@@ -67,6 +67,7 @@ namespace Ixtania.XForms
             // long as the events exist.
             BaseService.SessionErrorEvent += (s, e) => { SubscribeToSessionErrors(); };
             BaseService.RedirectEvent += (s, e) => { SubscribeToRedirectEvents(e); };
+            PopupPresenter.Register(this);
         }
 
         public async void SubscribeToRedirectEvents(BaseService.RedirectEventArgs e)

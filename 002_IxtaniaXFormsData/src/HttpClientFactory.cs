@@ -2,6 +2,7 @@ using System.Net.Http;
 using Ixtania.XForms.Data.Interfaces.Platform;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.HttpClientFactory))]
 namespace Ixtania.XForms.Data
 {
 		/// <summary>

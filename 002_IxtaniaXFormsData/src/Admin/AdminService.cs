@@ -4,6 +4,7 @@ using Ixtania.XForms.Data.Interfaces.Admin.Model;
 using System.Net.Http;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Admin.AdminService))]
 namespace Ixtania.XForms.Data.Admin {
     /// <summary>
     /// Fetches an administrator's card and report by name.

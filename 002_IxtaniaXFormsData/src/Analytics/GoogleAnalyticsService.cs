@@ -5,6 +5,7 @@ using Ixtania.XForms.Data.Interfaces.Analytics;
 using Ixtania.XForms.Data.Interfaces.Common.Model;
 using Newtonsoft.Json;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Analytics.GoogleAnalyticsService))]
 namespace Ixtania.XForms.Data.Analytics {
   /// <summary>
   /// Maps app screens and API calls onto calls to the platform analytics service that

@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Ixtania.XForms.Data.Interfaces.Browser.CompanyBrowse.Model;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Browse.CompanyBrowseService))]
 namespace Ixtania.XForms.Data.Browse
 {
     /// <summary>

@@ -4,6 +4,7 @@ using Ixtania.XForms.Data.Interfaces.Company.Model;
 using System.Net.Http;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Company.CompanyDetailService))]
 namespace Ixtania.XForms.Data.Company {
   /// <summary>
   /// Fetches a company's card and report. Both work without a session: u and s are sent only when a

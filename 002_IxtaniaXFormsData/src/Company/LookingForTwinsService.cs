@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Company.LookingForTwinsService))]
 namespace Ixtania.XForms.Data.Company
 {
     /// <summary>

@@ -10,6 +10,7 @@ using Ixtania.XForms.Data.Interfaces.Countries;
 using Ixtania.XForms.Data.Interfaces.Platform;
 using Ixtania.XForms.Data.Interfaces.Countries.Model;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Countries.CountriesService))]
 namespace Ixtania.XForms.Data.Countries
 {
 		/// <summary>

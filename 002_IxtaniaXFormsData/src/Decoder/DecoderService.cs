@@ -3,6 +3,7 @@ using Ixtania.XForms.Data.Interfaces.Decoder.Model;
 using System.Net.Http;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Decoder.DecoderService))]
 namespace Ixtania.XForms.Data.Decoder {
   public class DecoderService : BaseService, IDecoderService {
 

@@ -3,6 +3,7 @@ using Ixtania.XForms.Data.Interfaces.DemandResearch;
 using System.Net.Http;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.DemandResearch.DemandResearchService))]
 namespace Ixtania.XForms.Data.DemandResearch {
   /// <summary>
   /// Sends a request to research a company; the server needs the current session.

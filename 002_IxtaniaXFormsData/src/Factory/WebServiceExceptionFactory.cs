@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Factory.WebServiceExceptionFactory))]
 namespace Ixtania.XForms.Data.Factory {
   /// <summary>
   /// Turns a web-service response into one of the typed exceptions by HTTP status; only 200 counts

@@ -11,6 +11,7 @@ using Ixtania.XForms.Data.Interfaces.Platform;
 using Ixtania.XForms.Data.Interfaces.Provinces.Model;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Provinces.ProvincesService))]
 namespace Ixtania.XForms.Data.Provinces
 {
 		/// <summary>

@@ -9,6 +9,7 @@ using Ixtania.XForms.Data.Interfaces.Register.Model;
 using Xamarin.Forms;
 using Ixtania.XForms.Data.Interfaces.Platform;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Register.RegisterService))]
 namespace Ixtania.XForms.Data.Register
 {
 		/// <summary>

@@ -10,6 +10,7 @@ using Ixtania.XForms.Data.Interfaces.Session;
 using Ixtania.XForms.Data.Interfaces.User.Model;
 using Ixtania.XForms.Data.Interfaces.Register.Model;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Session.SessionService))]
 namespace Ixtania.XForms.Data.Session
 {
 		/// <summary>

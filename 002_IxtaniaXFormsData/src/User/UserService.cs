@@ -12,6 +12,7 @@ using Ixtania.XForms.Data.Interfaces.GenericValueStructure;
 using Ixtania.XForms.Data.Interfaces.Common.Model;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.User.UserService))]
 namespace Ixtania.XForms.Data.User
 {
 	/// <summary>

@@ -3,6 +3,7 @@ using Ixtania.XForms.Data.Interfaces.Wallet;
 using System.Net.Http;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Data.Wallet.WalletService))]
 namespace Ixtania.XForms.Data.Wallet {
   /// <summary>
   /// Adds companies to the user's watchlist and reads entries back from it.

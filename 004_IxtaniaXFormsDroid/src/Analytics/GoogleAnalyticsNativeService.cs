@@ -15,6 +15,7 @@ using Xamarin.Forms;
 using Firebase.Analytics;
 using Android.OS;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Droid.Analytics.GoogleAnalyticsNativeService))]
 namespace Ixtania.XForms.Droid.Analytics
 {
 	public class GoogleAnalyticsNativeService : GoogleAnalyticsNativeServiceImpl

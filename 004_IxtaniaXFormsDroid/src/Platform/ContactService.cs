@@ -11,6 +11,7 @@ using Ixtania.XForms.Data.Platform;
 using Ixtania.XForms.Localization;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Droid.Platform.ContactService))]
 namespace Ixtania.XForms.Droid.Platform
 {
     /// <summary>
@@ -155,6 +156,42 @@ namespace Ixtania.XForms.Droid.Platform
                     intent.PutExtra(ContactsContract.Intents.Insert.Phone, phone);
                 }
             }
+        }
+
+        /// <summary>
+        /// Every contact of the address book with its phone numbers; the first word of its name is
+        /// the first name, the rest the last name.
+        /// </summary>
+        protected override System.Collections.Generic.List<ContactModel> GetContacts()
+        {
+            var thisActivity = (Xamarin.Forms.Forms.Context as MainActivity);
+            var contentResolver = thisActivity.ContentResolver;
+            var contacts = new System.Collections.Generic.List<ContactModel>();
+
+            var cursor = contentResolver.Query(ContactsContract.Contacts.ContentUri, null, null, null, null);
+            while (cursor.MoveToNext())
+            {
+                var id = cursor.GetString(cursor.GetColumnIndex(ContactsContract.Data.InterfaceConsts.NameRawContactId));
+                var name = cursor.GetString(cursor.GetColumnIndex(ContactsContract.Data.InterfaceConsts.DisplayName)) ?? "";
+                var phones = new System.Collections.Generic.List<string>();
+                var cursorPhones = contentResolver.Query(ContactsContract.CommonDataKinds.Phone.ContentUri, null, "name_raw_contact_id = ?", new string[] { id }, null);
+                while (cursorPhones.MoveToNext())
+                {
+                    phones.Add(cursorPhones.GetString(cursorPhones.GetColumnIndex(ContactsContract.Data.InterfaceConsts.Data1)));
+                }
+                cursorPhones.Close();
+
+                var space = name.IndexOf(' ');
+                contacts.Add(new ContactModel
+                {
+                    FirstName = space < 0 ? name : name.Substring(0, space),
+                    LastName = space < 0 ? "" : name.Substring(space + 1),
+                    Phones = phones
+                });
+            }
+            cursor.Close();
+
+            return contacts;
         }
 
         /// <summary>

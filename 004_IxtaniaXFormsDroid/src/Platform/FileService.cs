@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Droid.Platform.FileService))]
 namespace Ixtania.XForms.Droid.Platform
 {
     /// <summary>

@@ -2,6 +2,7 @@ using Android.Provider;
 using Android.Net;
 using Ixtania.XForms.Data.Interfaces.Platform;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Droid.Platform.NotificationService))]
 namespace Ixtania.XForms.Droid.Platform
 {
     public class NotificationService : INotificationService

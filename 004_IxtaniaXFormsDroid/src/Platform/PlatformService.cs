@@ -5,6 +5,7 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Droid.Platform.PlatformService))]
 namespace Ixtania.XForms.Droid.Platform
 {
     public class PlatformService : IPlatformService
@@ -103,7 +104,7 @@ namespace Ixtania.XForms.Droid.Platform
             }
             else
             {
-                return DeviceOrientation.LandScape;
+                return DeviceOrientation.Landscape;
             }
         }
     }

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.OS;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Ixtania.XForms.Droid.Platform.PreferencesService))]
 namespace Ixtania.XForms.Droid.Platform
 {
     /// <summary>

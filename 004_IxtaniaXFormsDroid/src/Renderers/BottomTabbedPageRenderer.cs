@@ -13,6 +13,7 @@ using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 using Color = Android.Graphics.Color;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Ixtania.XForms.Pages.Base.BottomTabbedPage), typeof(Ixtania.XForms.Droid.Renderers.BottomTabbedPageRenderer))]
 namespace Ixtania.XForms.Droid.Renderers
 {
     /// <summary>

@@ -8,6 +8,7 @@ using Xamarin.Forms.Platform.Android;
 using static Ixtania.XForms.Utils.ObjectExtensions;
 using CheckBox = Android.Widget.CheckBox;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Ixtania.XForms.Controls.CheckBox), typeof(Ixtania.XForms.Droid.Renderers.CheckBoxRenderer))]
 namespace Ixtania.XForms.Droid.Renderers
 {
     /// <summary>

@@ -66,13 +66,13 @@ namespace Ixtania.XForms.Droid.Renderers
         {
             switch (returnButton)
             {
-                case CustomReturnButtonEnum.Search:
+                case CustomReturnButtonEnum.SEARCH:
                     return Android.Views.InputMethods.ImeAction.Search;
-                case CustomReturnButtonEnum.Go:
+                case CustomReturnButtonEnum.GO:
                     return Android.Views.InputMethods.ImeAction.Go;
-                case CustomReturnButtonEnum.Next:
+                case CustomReturnButtonEnum.NEXT:
                     return Android.Views.InputMethods.ImeAction.Next;
-                case CustomReturnButtonEnum.Send:
+                case CustomReturnButtonEnum.SEND:
                     return Android.Views.InputMethods.ImeAction.Send;
                 default:
                     return Android.Views.InputMethods.ImeAction.Unspecified;

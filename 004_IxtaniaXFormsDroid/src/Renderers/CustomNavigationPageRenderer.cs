@@ -15,6 +15,7 @@ using AColor = Android.Graphics.Color;
 using AView = Android.Views.View;
 using ViewGroup = Android.Views.ViewGroup;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Ixtania.XForms.Pages.CustomNavigationPage), typeof(Ixtania.XForms.Droid.Renderers.CustomNavigationPageRenderer))]
 namespace Ixtania.XForms.Droid.Renderers
 {
     /// <summary>

@@ -4,6 +4,7 @@ using Ixtania.XForms.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Ixtania.XForms.Controls.ScrollViewCustomBar), typeof(Ixtania.XForms.Droid.Renderers.ScrollViewCustomBarRenderer))]
 namespace Ixtania.XForms.Droid.Renderers
 {
     public class ScrollViewCustomBarRenderer : ScrollViewRenderer

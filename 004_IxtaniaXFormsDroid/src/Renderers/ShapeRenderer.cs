@@ -3,6 +3,7 @@ using Android.Graphics;
 using Ixtania.XForms.Controls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Ixtania.XForms.Controls.ShapeView), typeof(Ixtania.XForms.Droid.Renderers.ShapeRenderer))]
 namespace Ixtania.XForms.Droid.Renderers
 {
     /// <summary>

@@ -4,6 +4,7 @@ using Ixtania.XForms.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Ixtania.XForms.Controls.UnderlinedLabel), typeof(Ixtania.XForms.Droid.Renderers.UnderlinedLabelRenderer))]
 namespace Ixtania.XForms.Droid.Renderers
 {
     public class UnderlinedLabelRenderer : LabelRenderer
