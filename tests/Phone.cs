@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Ixtania.Server;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,7 +35,13 @@ namespace Ixtania.Tests
         public void Dispose()
         {
             server.StopAsync().Wait();
-            Directory.Delete(DataDirectory, true);
+            try
+            {
+                Directory.Delete(DataDirectory, true);
+            }
+            catch (IOException)
+            {
+            }
         }
 
         /// <summary>
@@ -49,18 +56,22 @@ namespace Ixtania.Tests
             Environment.SetEnvironmentVariable("ANDROID_DATA", DataDirectory);
             Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", StubServer.BaseUrl(server));
             var process = new Process();
-            var type = process.LoadFromAssemblyPath(typeof(Phone).Assembly.Location).GetType(body.Method.DeclaringType.FullName);
+            var type = process.LoadFromAssemblyPath(body.Method.DeclaringType.Assembly.Location).GetType(body.Method.DeclaringType.FullName);
             var target = body.Target == null ? null : type.GetField("<>9", BindingFlags.Static | BindingFlags.Public).GetValue(null);
             var method = type.GetMethod(body.Method.Name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
             var user = process.LoadFromAssemblyPath(typeof(User).Assembly.Location).GetType(typeof(User).FullName);
+            var instance = Activator.CreateInstance(user, true);
             try
             {
-                var instance = Activator.CreateInstance(user, true);
                 ((Task)method.Invoke(target, new[] { instance })).GetAwaiter().GetResult();
             }
             catch (TargetInvocationException e)
             {
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+            finally
+            {
+                user.GetMethod(nameof(User.Exit)).Invoke(instance, null);
             }
         }
 
@@ -96,6 +107,49 @@ namespace Ixtania.Tests
             Ixtania.Device.Phone.Launch(instrumentation);
         }
 
+        /// <summary>
+        /// Waits until the app has been idle for a moment.
+        /// </summary>
+        public void Settle()
+        {
+            Ixtania.Device.Phone.WaitForQuiet(instrumentation, TimeSpan.FromSeconds(10));
+        }
+
+        /// <summary>
+        /// Starts the app and logs in from the welcome slides; the browser shows.
+        /// </summary>
+        public void LogIn(string email, string password = "Clave123")
+        {
+            Start();
+            Tap("LoginFBButton");
+            Type("userNameEntry", email);
+            Type("passwordEntry", password);
+            Tap("LoginButton");
+            Until(() => Page is Ixtania.XForms.Pages.Browser.CompanyBrowsePage, "the browser");
+        }
+
+        /// <summary>
+        /// The toasts shown so far.
+        /// </summary>
+        public string[] Toasts
+        {
+            get
+            {
+                lock (Android.Emulator.Toasts)
+                {
+                    return Android.Emulator.Toasts.Select(x => x.Text).ToArray();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Ends the app's process: its main thread stops.
+        /// </summary>
+        public void Exit()
+        {
+            Android.OS.Looper.MainLooper.Quit();
+        }
+
         public T OnMain<T>(Func<T> action)
         {
             T result = default;
@@ -125,6 +179,80 @@ namespace Ixtania.Tests
         }
 
         public string Screen => OnMain(Ixtania.Device.Phone.Screen);
+
+        /// <summary>
+        /// The shown element of that name and type, on the page on top or else anywhere on the main
+        /// page (its menu), waiting for it to show.
+        /// </summary>
+        public T Find<T>(string name) where T : Element
+        {
+            T found = null;
+            Until(() => (found = Find<T>(Page, name) ?? Find<T>(Application.MainPage, name)) != null, name);
+            return found;
+        }
+
+        /// <summary>
+        /// The shown element of that type that matches, on the page on top or else on the main
+        /// page, waiting for it to show.
+        /// </summary>
+        public T Find<T>(Func<T, bool> match, string what) where T : Element
+        {
+            T found = null;
+            Until(() => (found = Find(Page, match) ?? Find(Application.MainPage, match)) != null, what);
+            return found;
+        }
+
+        private static T Find<T>(Element element, Func<T, bool> match) where T : Element
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                return null;
+            }
+            if (element is T found && match(found))
+            {
+                return found;
+            }
+            return ((IElementController)element).LogicalChildren.Select(x => Find(x, match)).FirstOrDefault(x => x != null);
+        }
+
+        private static T Find<T>(Element element, string name) where T : Element
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                return null;
+            }
+            if (NameScope.GetNameScope(element)?.FindByName(name) is T found && (!(found is VisualElement shown) || shown.IsVisible))
+            {
+                return found;
+            }
+            return ((IElementController)element).LogicalChildren.Select(x => Find<T>(x, name)).FirstOrDefault(x => x != null);
+        }
+
+        /// <summary>
+        /// Taps the named button, or the named view that answers taps, or else the button with that
+        /// text.
+        /// </summary>
+        public void Tap(string name)
+        {
+            var view = OnMain(() => Find<View>(Page, name) ?? Find<View>(Application.MainPage, name)) ?? Find<Button>(x => x.Text == name, name);
+            OnMain(() =>
+            {
+                if (view is Button button)
+                {
+                    button.SendClicked();
+                }
+                else
+                {
+                    view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
+                }
+            });
+        }
+
+        public void Type(string name, string text)
+        {
+            var entry = Find<InputView>(name);
+            OnMain(() => entry.Text = text);
+        }
 
         /// <summary>
         /// The page on top: a modal one, else the page the main page shows.

@@ -91,7 +91,27 @@ namespace Android.OS
 
         internal void Post(Action action)
         {
-            queue.Add(action);
+            if (!queue.IsAddingCompleted)
+            {
+                try
+                {
+                    queue.Add(action);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+        }
+
+        /// <summary>
+        /// Ends the loop: what is queued or posted later is dropped, as when the process ends.
+        /// </summary>
+        public void Quit()
+        {
+            queue.CompleteAdding();
+            while (queue.TryTake(out _))
+            {
+            }
         }
 
         private void Loop()
