@@ -234,7 +234,11 @@ namespace Ixtania.Tests
         /// </summary>
         public void Tap(string name)
         {
-            var view = OnMain(() => Find<View>(Page, name) ?? Find<View>(Application.MainPage, name)) ?? Find<Button>(x => x.Text == name, name);
+            Tap(OnMain(() => Find<View>(Page, name) ?? Find<View>(Application.MainPage, name)) ?? Find<Button>(x => x.Text == name, name));
+        }
+
+        public void Tap(View view)
+        {
             OnMain(() =>
             {
                 if (view is Button button)
@@ -246,6 +250,42 @@ namespace Ixtania.Tests
                     view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
                 }
             });
+        }
+
+        /// <summary>
+        /// Taps the tab of a segmented control.
+        /// </summary>
+        public void TapTab(string tabId)
+        {
+            Tap(Find<Ixtania.XForms.Controls.SegmentedCell>(x => x.TabId == tabId, tabId));
+        }
+
+        /// <summary>
+        /// Taps the row of a list that shows the item at that position.
+        /// </summary>
+        public void TapRow(ListView list, int index)
+        {
+            OnMain(() => list.NotifyRowTapped(index, list.TemplatedItems[index]));
+        }
+
+        /// <summary>
+        /// The items that a list shows.
+        /// </summary>
+        public T[] Rows<T>(ListView list)
+        {
+            return OnMain(() => list.ItemsSource?.Cast<T>().ToArray() ?? new T[0]);
+        }
+
+        /// <summary>
+        /// Taps the page's search bar, types the text and presses search.
+        /// </summary>
+        public void Search(string text)
+        {
+            var bar = Find<SearchBar>(x => true, "the search bar");
+            Settle();
+            OnMain(() => bar.Focus());
+            OnMain(() => bar.Text = text);
+            OnMain(() => ((ISearchBarController)bar).OnSearchButtonPressed());
         }
 
         public void Type(string name, string text)

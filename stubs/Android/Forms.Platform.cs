@@ -610,12 +610,15 @@ namespace Xamarin.Forms.Platform.Android
 
     /// <summary>
     /// The screen: lays the app's shown page out at the screen's size and gives each element in it
-    /// the renderer exported for its type, once. Lists show the rows they are scrolled to.
+    /// the renderer exported for its type, once. Elements take the focus they ask for; lists show
+    /// the rows they are scrolled to.
     /// </summary>
     public class Platform
     {
         private static readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> renderers = new ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
         private static readonly ConditionalWeakTable<ListView, object> lists = new ConditionalWeakTable<ListView, object>();
+        private static readonly ConditionalWeakTable<VisualElement, object> focusable = new ConditionalWeakTable<VisualElement, object>();
+        private VisualElement focused;
         private readonly Context context;
         private readonly Application application;
         private bool refreshPosted;
@@ -676,6 +679,12 @@ namespace Xamarin.Forms.Platform.Android
                     renderer.UpdateLayout();
                 }
             }
+            if (element is VisualElement view && !focusable.TryGetValue(view, out _))
+            {
+                view.IsPlatformEnabled = true;
+                focusable.Add(view, null);
+                view.FocusChangeRequested += (s, e) => Focus(view, e);
+            }
             if (element is ListView list && !lists.TryGetValue(list, out _))
             {
                 lists.Add(list, null);
@@ -685,6 +694,20 @@ namespace Xamarin.Forms.Platform.Android
             {
                 Render(child);
             }
+        }
+
+        /// <summary>
+        /// One element at a time has the focus: the one that asked for it last.
+        /// </summary>
+        private void Focus(VisualElement element, VisualElement.FocusRequestArgs request)
+        {
+            request.Result = true;
+            if (request.Focus && focused != null && focused != element)
+            {
+                ((IVisualElementController)focused).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            }
+            focused = request.Focus ? element : focused == element ? null : focused;
+            ((IVisualElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, request.Focus);
         }
 
         /// <summary>

@@ -70,7 +70,7 @@ namespace Ixtania.Device
 
         private static void Describe(Element element, int depth, List<string> lines)
         {
-            if (element is VisualElement visual && !visual.IsVisible)
+            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity == 0))
             {
                 return;
             }

@@ -762,13 +762,16 @@ namespace Ixtania.Server
             };
             if (company.Results.Count > 0)
             {
-                var year = company.Results.Keys.Last();
+                var years = company.Results.Keys.ToList();
+                var year = years[^1];
+                var before = years.Count > 1 ? years[^2] : year;
                 int sales = company.Sales.GetValueOrDefault(year), result = company.Results[year];
+                string Icon(int now, int then) => now >= then ? "sube_verde" : "baja_rojo";
                 groups.Add(ParentGroup("Posicionamiento financiero",
                     Group("Ventas y resultados", new object[]
                     {
-                        new { Literal = "Ventas " + year, Tipo = "TXT", Valor = Euros(sales), Id_Icono = "sube_verde", Valor_2 = "Ejercicio " + year },
-                        new { Literal = "Resultado " + year, Tipo = "TXT", Valor = Euros(result), Id_Icono = result >= 0 ? "sube_verde" : "baja_rojo", Valor_2 = "Ejercicio " + year }
+                        new { Literal = "Ventas " + year, Tipo = "TXT", Valor = Euros(sales), Id_Icono = Icon(sales, company.Sales.GetValueOrDefault(before)), Valor_2 = company.Sales.GetValueOrDefault(before).ToString() },
+                        new { Literal = "Resultado " + year, Tipo = "TXT", Valor = Euros(result), Id_Icono = Icon(result, company.Results[before]), Valor_2 = company.Results[before].ToString() }
                     }, ("Distribucion", "ventas_resultados"), ("Tipo", "VALORES_BURSATILES")),
                     Group("Ratios", new object[]
                     {

@@ -1,0 +1,198 @@
+using System.Linq;
+using Ixtania.XForms.Controls;
+using Ixtania.XForms.Controls.InfoBlocks;
+using Ixtania.XForms.Data.Interfaces.Platform;
+using Ixtania.XForms.Pages.Admin;
+using Ixtania.XForms.Pages.Company;
+using Ixtania.XForms.ViewModels.Browser;
+using Ixtania.XForms.ViewModels.InfoBlocks;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Ixtania.Tests.Jobs
+{
+    public class CompanyTests
+    {
+        private static ListView Results(User user)
+        {
+            return user.Find<ListViewWithEmptySupport>("Results").List;
+        }
+
+        [Fact]
+        public void TheProvinceAndTypeFiltersNarrowTheSearchAndCancelClearsIt()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("ana@example.com");
+                user.Search("norvanta");
+                var results = Results(user);
+                user.Until(() => user.Rows<object>(results).Length == 5, "the first page");
+                var first = user.Rows<CompanyBrowserResultViewModel>(results)[0];
+                Assert.Contains(first.FormattedName.Spans, x => x.Text == "NORVANTA" && x.ForegroundColor == Color.Blue);
+
+                var picker = user.OnMain(() => ((IElementController)user.Find<CustomPickerWithDefaultElement>("ProvincesPicker")).LogicalChildren.OfType<Picker>().Single());
+                user.OnMain(() => picker.SelectedIndex = 3);
+                user.Until(() => user.Rows<CompanyBrowserResultViewModel>(results).Select(x => x.Provincia).SequenceEqual(new[] { "Bizkaia" }), "the companies of Bizkaia");
+
+                user.TapTab("SELFEMPLOYED");
+                user.Until(() => user.Rows<object>(results).Length == 0, "no result");
+                user.Find<Label>(x => x.Text.Contains("NO SE HA ENCONTRADO NINGUN RESULTADO"), "the empty message");
+
+                user.Tap("Cancelar");
+                user.Until(() => user.Rows<object>(results).Length == 0 && user.Find<SearchBar>(x => true, "the bar").Text == "", "the search cleared");
+                Assert.Null(user.OnMain(() => ((CompanyBrowseViewModel)user.Page.BindingContext).SelectedProvince));
+                Assert.Null(user.OnMain(() => ((CompanyBrowseViewModel)user.Page.BindingContext).SelectedCompanyType));
+            });
+        }
+
+        [Fact]
+        public void ScrollingToTheLastResultLoadsTheNextPage()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("luis@example.com");
+                user.Search("norvanta");
+                var results = Results(user);
+                user.Until(() => user.Rows<object>(results).Length == 5, "the first page");
+                user.OnMain(() => results.ScrollTo(user.Rows<object>(results).Last(), ScrollToPosition.End, false));
+                user.Until(() => user.Rows<object>(results).Length == 7, "the second page");
+            });
+        }
+
+        [Fact]
+        public void EachSearchIsRememberedAndCanBeSearchedAgainOrDeleted()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("ana@example.com");
+                user.Search("ventures");
+                var results = Results(user);
+                user.Until(() => user.Rows<object>(results).Length == 1, "the result");
+                user.Tap("Cancelar");
+                var history = user.Find<ListView>("SearchHistory");
+                Assert.Equal(new[] { "ventures" }, user.Rows<string>(history));
+                Assert.Equal(new[] { "ventures" }, user.OnMain(() => DependencyService.Get<IPreferencesService>().GetKey<string[]>("Location.SearchHistory")));
+
+                user.OnMain(() => history.SelectedItem = "ventures");
+                user.Until(() => user.Rows<CompanyBrowserResultViewModel>(results).SingleOrDefault()?.Name == "NORVANTA VENTURES SL", "the search again");
+
+                user.Tap("Cancelar");
+                user.OnMain(() => ((IMenuItemController)history.TemplatedItems[0].ContextActions[0]).Activate());
+                user.Until(() => user.Rows<string>(history).Length == 0, "the entry deleted");
+                Assert.Empty(user.OnMain(() => DependencyService.Get<IPreferencesService>().GetKey<string[]>("Location.SearchHistory")));
+            });
+        }
+
+        [Fact]
+        public void TheCardShowsTheCompanyAndItsRowsOpenTheirUris()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("ana@example.com");
+                user.Search("calle uría");
+                var results = Results(user);
+                user.Until(() => user.Rows<object>(results).Length == 2, "the results");
+                user.TapRow(results, 1);
+                user.Until(() => user.Page is CompanyMasterPage, "the card");
+                Assert.Equal("NORVANTA SOCIEDAD LIMITADA", user.OnMain(() => user.Page.Title));
+                var screen = user.Screen;
+                foreach (var text in new[] { "Datos de contacto", "GARCIA LOPEZ, JUAN", "<3.006 €>", "Solvencia", "Evolución de ventas", "en 2021: 1.480.000 €" })
+                {
+                    Assert.Contains(text, screen);
+                }
+
+                user.Tap(user.Find<BlockTextWithActionImageControl<PhoneInfo>>(x => true, "the phone"));
+                user.Tap(user.Find<BlockTextWithActionImageControl<AddressInfo>>(x => true, "the address"));
+                Assert.Equal(new[] { "tel:985000001", "http://maps.google.com/maps?daddr=43.3619,-5.8494" },
+                    Android.Emulator.StartedIntents.Select(x => x.Data.ToString()));
+            });
+        }
+
+        [Fact]
+        public void ARowThatIsNoUriShowsWhyInAToast()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("ana@example.com");
+                user.Search("estudialia");
+                var results = Results(user);
+                user.Until(() => user.Rows<object>(results).Length == 1, "the result");
+                user.TapRow(results, 0);
+                user.Tap(user.Find<BlockTextWithActionImageControl<UrlInfo>>(x => true, "the web"));
+                Assert.Equal(new[] { "'http://www.estudialia example' no es una direccion valida." }, user.Toasts);
+            });
+        }
+
+        [Fact]
+        public void LinksOnCardsOpenTheAdministratorsAndTheCompaniesCards()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("ana@example.com");
+                user.Search("calle uría");
+                var results = Results(user);
+                user.Until(() => user.Rows<object>(results).Length == 2, "the results");
+                user.TapRow(results, 1);
+                user.Tap(user.Find<LinkDisplayElement>(x => x.FindByName<Label>("personName").Text == "FERNANDEZ RUIZ, MARIA", "the administrator"));
+                user.Until(() => user.Page is AdminPage, "the administrator's card");
+
+                user.Tap(user.Find<LinkDisplayElement>(x => x.FindByName<Label>("personName").Text == "NORVANTA VENTURES SL", "the company"));
+                user.Until(() => user.Page is CompanyMasterPage page && page.Title == "NORVANTA VENTURES SL", "the company's card");
+            });
+        }
+
+        [Fact]
+        public void APricedReportAsksFirstAndCancelKeepsTheCard()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("luis@example.com");
+                user.Search("calle uría");
+                var results = Results(user);
+                user.Until(() => user.Rows<object>(results).Length == 2, "the results");
+                user.TapRow(results, 1);
+                user.Until(() => user.Page is CompanyMasterPage, "the card");
+
+                user.TapTab("ReportId");
+                user.Find<Label>(x => x.Text == "(6 euros)", "the price");
+                user.Tap("CancelButton");
+                user.Until(() => user.Page is CompanyMasterPage, "the card again");
+                Assert.Contains("Datos de contacto", user.Screen);
+
+                user.TapTab("ReportId");
+                user.Tap("OkButton");
+                user.Find<Label>(x => x.Text == "Informe de NORVANTA SOCIEDAD LIMITADA", "the report");
+                Assert.DoesNotContain("Datos de contacto", user.Screen);
+
+                user.Tap(user.Find<IconControl>(x => x.Info.Parametro == "rai", "the RAI offer"));
+                user.Find<Label>(x => x.Text == "(4 euros)", "the RAI price");
+                user.Tap("OkButton");
+                user.Find<Label>(x => x.Text == "Incidencias registradas", "the RAI section");
+            });
+        }
+
+        [Fact]
+        public void AFreeReportShowsAtOnce()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("luis@example.com");
+                user.Search("ventures");
+                var results = Results(user);
+                user.Until(() => user.Rows<object>(results).Length == 1, "the result");
+                user.TapRow(results, 0);
+                user.TapTab("ReportId");
+                user.Find<Label>(x => x.Text == "Informe de NORVANTA VENTURES SL", "the report");
+                Assert.Empty(user.OnMain(() => user.Application.MainPage.Navigation.ModalStack));
+            });
+        }
+    }
+}
