@@ -102,17 +102,29 @@ namespace Ixtania.Tests
 
         public Xamarin.Forms.Application Application => Xamarin.Forms.Application.Current;
 
+        private Activity activity;
+
         public void Start()
         {
-            Ixtania.Device.Phone.Launch(instrumentation);
+            activity = Ixtania.Device.Phone.Launch(instrumentation);
         }
 
         /// <summary>
-        /// Waits until the app has been idle for a moment.
+        /// Presses the back key.
+        /// </summary>
+        public void Back()
+        {
+            Settle();
+            OnMain(() => activity.OnBackPressed());
+        }
+
+        /// <summary>
+        /// Waits until the app has been idle for a moment, as a user waits for the screen before
+        /// acting on it.
         /// </summary>
         public void Settle()
         {
-            Ixtania.Device.Phone.WaitForQuiet(instrumentation, TimeSpan.FromSeconds(10));
+            Ixtania.Device.Phone.WaitForQuiet(instrumentation, TimeSpan.FromSeconds(10), 150);
         }
 
         /// <summary>
@@ -181,51 +193,39 @@ namespace Ixtania.Tests
         public string Screen => OnMain(Ixtania.Device.Phone.Screen);
 
         /// <summary>
-        /// The shown element of that name and type, on the page on top or else anywhere on the main
-        /// page (its menu), waiting for it to show.
+        /// The element of that name and type on the screen, waiting for it to show.
         /// </summary>
         public T Find<T>(string name) where T : Element
         {
-            T found = null;
-            Until(() => (found = Find<T>(Page, name) ?? Find<T>(Application.MainPage, name)) != null, name);
-            return found;
+            return Find<T>(x => NameScope.GetNameScope(x)?.FindByName(name) is T, name, x => (T)NameScope.GetNameScope(x).FindByName(name));
         }
 
         /// <summary>
-        /// The shown element of that type that matches, on the page on top or else on the main
-        /// page, waiting for it to show.
+        /// The element of that type on the screen that matches, waiting for it to show.
         /// </summary>
         public T Find<T>(Func<T, bool> match, string what) where T : Element
         {
+            return Find<T>(x => x is T found && match(found), what, x => (T)x);
+        }
+
+        private T Find<T>(Func<Element, bool> match, string what, Func<Element, T> pick) where T : Element
+        {
             T found = null;
-            Until(() => (found = Find(Page, match) ?? Find(Application.MainPage, match)) != null, what);
+            Until(() => (found = Search(Root, match, pick)) != null, what);
             return found;
         }
 
-        private static T Find<T>(Element element, Func<T, bool> match) where T : Element
+        private static T Search<T>(Element element, Func<Element, bool> match, Func<Element, T> pick) where T : Element
         {
             if (element is VisualElement visual && !visual.IsVisible)
             {
                 return null;
             }
-            if (element is T found && match(found))
+            if (match(element) && (!(pick(element) is VisualElement shown) || shown.IsVisible))
             {
-                return found;
+                return pick(element);
             }
-            return ((IElementController)element).LogicalChildren.Select(x => Find(x, match)).FirstOrDefault(x => x != null);
-        }
-
-        private static T Find<T>(Element element, string name) where T : Element
-        {
-            if (element is VisualElement visual && !visual.IsVisible)
-            {
-                return null;
-            }
-            if (NameScope.GetNameScope(element)?.FindByName(name) is T found && (!(found is VisualElement shown) || shown.IsVisible))
-            {
-                return found;
-            }
-            return ((IElementController)element).LogicalChildren.Select(x => Find<T>(x, name)).FirstOrDefault(x => x != null);
+            return Ixtania.Device.Phone.Shown(element).Select(x => Search(x, match, pick)).FirstOrDefault(x => x != null);
         }
 
         /// <summary>
@@ -234,14 +234,32 @@ namespace Ixtania.Tests
         /// </summary>
         public void Tap(string name)
         {
-            Tap(OnMain(() => Find<View>(Page, name) ?? Find<View>(Application.MainPage, name)) ?? Find<Button>(x => x.Text == name, name));
+            Tap(Find<View>(x => x is Button button && button.Text == name || NameScope.GetNameScope(x)?.FindByName(name) is View, name,
+                x => x as Button ?? (View)NameScope.GetNameScope(x).FindByName(name)));
+        }
+
+        /// <summary>
+        /// Opens the side menu of the browser.
+        /// </summary>
+        public void OpenMenu()
+        {
+            OnMain(() => ((MasterDetailPage)Application.MainPage).IsPresented = true);
+        }
+
+        /// <summary>
+        /// Taps the item of the page's toolbar that has this text.
+        /// </summary>
+        public void TapToolbar(string text)
+        {
+            OnMain(() => ((IMenuItemController)Page.ToolbarItems.First(x => x.Text == text)).Activate());
         }
 
         public void Tap(View view)
         {
+            Settle();
             OnMain(() =>
             {
-                if (view is Button button)
+                if (view is IButtonController button)
                 {
                     button.SendClicked();
                 }
@@ -265,6 +283,7 @@ namespace Ixtania.Tests
         /// </summary>
         public void TapRow(ListView list, int index)
         {
+            Settle();
             OnMain(() => list.NotifyRowTapped(index, list.TemplatedItems[index]));
         }
 
@@ -291,13 +310,19 @@ namespace Ixtania.Tests
         public void Type(string name, string text)
         {
             var entry = Find<InputView>(name);
+            Settle();
             OnMain(() => entry.Text = text);
         }
 
         /// <summary>
+        /// The page on top: a modal one, else the main page.
+        /// </summary>
+        private Page Root => Application.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.MainPage;
+
+        /// <summary>
         /// The page on top: a modal one, else the page the main page shows.
         /// </summary>
-        public Page Page => OnMain(() => Shown(Application.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.MainPage));
+        public Page Page => OnMain(() => Shown(Root));
 
         private static Page Shown(Page page)
         {

@@ -67,6 +67,13 @@ namespace Android.App
         }
 
         /// <summary>
+        /// The back key, pressed by the user.
+        /// </summary>
+        public virtual void OnBackPressed()
+        {
+        }
+
+        /// <summary>
         /// The device records the intent; a contacts pick is answered, later on the main thread,
         /// with the contact the user chooses (Emulator.ContactToPick), or cancelled.
         /// </summary>

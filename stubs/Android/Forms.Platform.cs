@@ -606,6 +606,11 @@ namespace Xamarin.Forms.Platform.Android
             Platform = new Platform(this, application);
             application.SendStart();
         }
+
+        public override void OnBackPressed()
+        {
+            Platform.SendBackButtonPressed();
+        }
     }
 
     /// <summary>
@@ -638,6 +643,23 @@ namespace Xamarin.Forms.Platform.Android
         /// The page on screen: the top modal page, else the main page.
         /// </summary>
         public Page Page => application.MainPage?.Navigation.ModalStack.LastOrDefault() ?? application.MainPage;
+
+        /// <summary>
+        /// The back key goes to the page on top; a modal page that does not handle it is closed.
+        /// </summary>
+        public bool SendBackButtonPressed()
+        {
+            var modal = application.MainPage.Navigation.ModalStack.LastOrDefault();
+            if (modal == null)
+            {
+                return application.MainPage.SendBackButtonPressed();
+            }
+            if (!modal.SendBackButtonPressed())
+            {
+                application.MainPage.Navigation.PopModalAsync();
+            }
+            return true;
+        }
 
         public static IVisualElementRenderer GetRenderer(VisualElement element)
         {

@@ -40,13 +40,14 @@ namespace Ixtania.Device
         }
 
         /// <summary>
-        /// Waits until the main thread has stayed idle for half a second, or for the time given.
+        /// Waits until the main thread has stayed idle for a while (half a second unless told), or
+        /// for the time given.
         /// </summary>
-        public static void WaitForQuiet(Instrumentation instrumentation, TimeSpan limit)
+        public static void WaitForQuiet(Instrumentation instrumentation, TimeSpan limit, int quietMilliseconds = 500)
         {
             var end = DateTime.UtcNow + limit;
             var quietSince = DateTime.UtcNow;
-            while (DateTime.UtcNow < end && DateTime.UtcNow - quietSince < TimeSpan.FromMilliseconds(500))
+            while (DateTime.UtcNow < end && DateTime.UtcNow - quietSince < TimeSpan.FromMilliseconds(quietMilliseconds))
             {
                 Thread.Sleep(20);
                 if (!Android.OS.Looper.MainLooper.IsIdle)
@@ -94,6 +95,9 @@ namespace Ixtania.Device
                 case Button button:
                     line = "[" + button.Text + "]";
                     break;
+                case RadioButton radio:
+                    line = (radio.IsChecked ? "(o) " : "( ) ") + radio.Content;
+                    break;
                 case InputView input:
                     var text = (input as Entry)?.Text ?? (input as Editor)?.Text ?? (input as SearchBar)?.Text;
                     line = "<" + (string.IsNullOrEmpty(text) ? (input as Entry)?.Placeholder ?? (input as SearchBar)?.Placeholder : text) + ">";
@@ -110,7 +114,11 @@ namespace Ixtania.Device
             }
         }
 
-        private static IEnumerable<Element> Shown(Element element)
+        /// <summary>
+        /// What an element shows: a navigation or tabbed page its current page, a flyout its detail
+        /// (and its menu while presented), a list its first rows, a menu container its open menu.
+        /// </summary>
+        public static IEnumerable<Element> Shown(Element element)
         {
             switch (element)
             {

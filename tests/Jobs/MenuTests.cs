@@ -19,6 +19,7 @@ namespace Ixtania.Tests.Jobs
             {
                 user.LogIn("ana@example.com");
 
+                user.OpenMenu();
                 user.Tap("Ayuda");
                 var web = user.Find<WebView>("webView");
                 Assert.Equal("the web address of the help pages", user.OnMain(() => ((UrlWebViewSource)web.Source).Url));
@@ -27,9 +28,11 @@ namespace Ixtania.Tests.Jobs
                 user.Until(() => user.Page is CompanyBrowsePage, "the browser after help");
 
                 var browser = user.Page;
+                user.OpenMenu();
                 user.Tap("Buscar");
                 user.Until(() => user.Page is CompanyBrowsePage && user.Page != browser, "a new browser");
 
+                user.OpenMenu();
                 user.Tap("Salir");
                 user.Until(() => user.Page is WelcomePage, "the welcome page");
                 Assert.Null(user.OnMain(() => DependencyService.Get<IPreferencesService>().GetKey<SessionDataModel>("Login.preferences")));
