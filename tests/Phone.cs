@@ -179,6 +179,10 @@ namespace Ixtania.Tests
         /// </summary>
         public void Until(Func<bool> condition, string what, int seconds = 15)
         {
+            if (Android.OS.Looper.MainLooper.IsCurrentThread)
+            {
+                throw new InvalidOperationException("Waiting on the main thread stops the app: wait outside the condition.");
+            }
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!OnMain(condition))
             {
@@ -247,6 +251,16 @@ namespace Ixtania.Tests
         }
 
         /// <summary>
+        /// Taps the tab of the browser that has this title.
+        /// </summary>
+        public void SelectTab(string title)
+        {
+            var tabs = Find<TabbedPage>(x => true, "the tabs");
+            Settle();
+            OnMain(() => tabs.CurrentPage = tabs.Children.First(x => x.Title == title));
+        }
+
+        /// <summary>
         /// Taps the item of the page's toolbar that has this text.
         /// </summary>
         public void TapToolbar(string text)
@@ -296,15 +310,18 @@ namespace Ixtania.Tests
         }
 
         /// <summary>
-        /// Taps the page's search bar, types the text and presses search.
+        /// Taps the page's search bar (putting the keyboard away first if it is up), types the text
+        /// and presses the search key, which puts the keyboard away.
         /// </summary>
         public void Search(string text)
         {
             var bar = Find<SearchBar>(x => true, "the search bar");
             Settle();
+            OnMain(() => bar.Unfocus());
             OnMain(() => bar.Focus());
             OnMain(() => bar.Text = text);
             OnMain(() => ((ISearchBarController)bar).OnSearchButtonPressed());
+            OnMain(() => bar.Unfocus());
         }
 
         public void Type(string name, string text)

@@ -31,16 +31,18 @@ namespace Ixtania.Tests.Jobs
                 var first = user.Rows<CompanyBrowserResultViewModel>(results)[0];
                 Assert.Contains(first.FormattedName.Spans, x => x.Text == "NORVANTA" && x.ForegroundColor == Color.Blue);
 
-                var picker = user.OnMain(() => ((IElementController)user.Find<CustomPickerWithDefaultElement>("ProvincesPicker")).LogicalChildren.OfType<Picker>().Single());
+                var provinces = user.Find<CustomPickerWithDefaultElement>("ProvincesPicker");
+                var picker = user.OnMain(() => ((IElementController)provinces).LogicalChildren.OfType<Picker>().Single());
                 user.OnMain(() => picker.SelectedIndex = 3);
                 user.Until(() => user.Rows<CompanyBrowserResultViewModel>(results).Select(x => x.Provincia).SequenceEqual(new[] { "Bizkaia" }), "the companies of Bizkaia");
 
                 user.TapTab("SELFEMPLOYED");
                 user.Until(() => user.Rows<object>(results).Length == 0, "no result");
-                user.Find<Label>(x => x.Text.Contains("NO SE HA ENCONTRADO NINGUN RESULTADO"), "the empty message");
+                user.Find<Label>(x => x.Text?.Contains("NO SE HA ENCONTRADO NINGUN RESULTADO") == true, "the empty message");
 
                 user.Tap("Cancelar");
-                user.Until(() => user.Rows<object>(results).Length == 0 && user.Find<SearchBar>(x => true, "the bar").Text == "", "the search cleared");
+                var bar = user.Find<SearchBar>(x => true, "the bar");
+                user.Until(() => user.Rows<object>(results).Length == 0 && bar.Text == "", "the search cleared");
                 Assert.Null(user.OnMain(() => ((CompanyBrowseViewModel)user.Page.BindingContext).SelectedProvince));
                 Assert.Null(user.OnMain(() => ((CompanyBrowseViewModel)user.Page.BindingContext).SelectedCompanyType));
             });

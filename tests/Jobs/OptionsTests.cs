@@ -61,7 +61,7 @@ namespace Ixtania.Tests.Jobs
 
                 user.TapToolbar("Menú");
                 user.Tap("addToWalletButton");
-                user.Until(() => user.Page is WalletPage page && user.Find<WalletOption>(x => (string)x.Content == "Bajo Financiero", "the levels").IsChecked, "the level chosen");
+                Assert.True(user.Find<WalletOption>(x => (string)x.Content == "Bajo Financiero", "the levels again").IsChecked);
             });
         }
 
@@ -81,7 +81,7 @@ namespace Ixtania.Tests.Jobs
                 user.Until(() => telephone.Text == "34600111222", "the picked phone");
 
                 user.Tap("BtnDemandResearch");
-                user.Find<Label>(x => x.Text.StartsWith("Se ha mandado la solicitud"), "the confirmation");
+                user.Find<Label>(x => x.Text?.StartsWith("Se ha mandado la solicitud") == true, "the confirmation");
                 Assert.Contains("Solicitud nº 1 registrada", user.Toasts);
                 user.Tap("OkButton");
                 user.Until(() => user.Page is CompanyMasterPage, "the card");
