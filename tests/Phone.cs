@@ -22,7 +22,7 @@ namespace Ixtania.Tests
     /// </summary>
     public sealed class Phone : IDisposable
     {
-        private readonly Microsoft.AspNetCore.Builder.WebApplication server;
+        private Microsoft.AspNetCore.Builder.WebApplication server;
 
         public Phone()
         {
@@ -31,6 +31,20 @@ namespace Ixtania.Tests
         }
 
         public string DataDirectory { get; }
+
+        /// <summary>
+        /// The web service's address, for a test that calls it as another device would.
+        /// </summary>
+        public string ServiceUrl => StubServer.BaseUrl(server);
+
+        /// <summary>
+        /// Stops the web service and starts it again: its sessions and saved changes are gone.
+        /// </summary>
+        public void RestartServer()
+        {
+            server.StopAsync().Wait();
+            server = StubServer.Start(0);
+        }
 
         public void Dispose()
         {

@@ -441,11 +441,14 @@ namespace Ixtania.Server
             }
             session.User.Password = Q(request, "n");
             session.User.MustChange = false;
-            if (session.ChangePasswordOnly)
+            // A new password ends the user's other sessions and the reconnections handed out
+            // before it: the devices that hold them log in again.
+            session.User.Reconnect = "R-" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            lock (sync)
             {
-                lock (sync)
+                foreach (var id in sessions.Where(x => x.Value.User == session.User && (x.Value != session || session.ChangePasswordOnly)).Select(x => x.Key).ToList())
                 {
-                    sessions.Remove(Q(request, "s"));
+                    sessions.Remove(id);
                 }
             }
             return Reply(200, 1, "OK", "Contraseña modificada con éxito");
