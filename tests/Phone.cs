@@ -338,6 +338,22 @@ namespace Ixtania.Tests
             OnMain(() => bar.Unfocus());
         }
 
+        /// <summary>
+        /// The result list of the browser's tab on screen.
+        /// </summary>
+        public ListView Results => Find<Ixtania.XForms.Controls.ListViewWithEmptySupport>("Results").List;
+
+        /// <summary>
+        /// Searches, waits for that many results and taps the one at that position.
+        /// </summary>
+        public void OpenResult(string text, int count, int index)
+        {
+            Search(text);
+            var results = Results;
+            Until(() => Rows<object>(results).Length == count, count + " results");
+            TapRow(results, index);
+        }
+
         public void Type(string name, string text)
         {
             var entry = Find<InputView>(name);

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Android.Content;
-using Ixtania.XForms.Controls;
 using Ixtania.XForms.Data.Interfaces.Analytics;
 using Ixtania.XForms.Data.Interfaces.Platform;
 using Ixtania.XForms.Pages.Company;
@@ -50,10 +49,7 @@ namespace Ixtania.Tests.Droid
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                user.Search("norvanta madrid");
-                var results = user.Find<ListViewWithEmptySupport>("Results").List;
-                user.Until(() => user.Rows<object>(results).Length == 1, "the result");
-                user.TapRow(results, 0);
+                user.OpenResult("norvanta madrid", 1, 0);
                 user.Until(() => user.Page is CompanyMasterPage, "the card");
                 var card = user.OnMain(() => (CompanyViewModel)user.Page.BindingContext);
 

@@ -43,7 +43,7 @@ namespace Ixtania.Tests.Droid
                 Assert.Null(user.OnMain(() => toolbar.NavigationIcon));
 
                 user.Search("norvanta madrid");
-                var results = user.Find<ListViewWithEmptySupport>("Results").List;
+                var results = user.Results;
                 user.Until(() => user.Rows<object>(results).Length == 1, "the result");
                 Assert.False(Renderer<GenericButtonRenderer>(user, user.Find<Button>(x => x.Text == "Cancelar", "the cancel button")).Control.AllCaps);
                 user.TapRow(results, 0);

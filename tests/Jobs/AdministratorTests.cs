@@ -16,7 +16,7 @@ namespace Ixtania.Tests.Jobs
         {
             user.SelectTab("ADMINISTRADOR");
             user.Search(text);
-            return user.Find<ListViewWithEmptySupport>("Results").List;
+            return user.Results;
         }
 
         [Fact]
@@ -71,9 +71,8 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                var results = SearchAdministrators(user, "maria");
-                user.Until(() => user.Rows<object>(results).Length == 1, "the match");
-                user.TapRow(results, 0);
+                user.SelectTab("ADMINISTRADOR");
+                user.OpenResult("maria", 1, 0);
                 user.Until(() => user.Page is AdminPage, "the card");
                 user.Find<Label>(x => x.Text == "Administradora solidaria desde 2016", "the positions");
 
@@ -89,10 +88,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("luis@example.com");
-                user.Search("calle uría");
-                var results = user.Find<ListViewWithEmptySupport>("Results").List;
-                user.Until(() => user.Rows<object>(results).Length == 2, "the results");
-                user.TapRow(results, 1);
+                user.OpenResult("calle uría", 2, 1);
                 user.Tap(user.Find<LinkDisplayElement>(x => x.FindByName<Label>("personName").Text == "GARCIA LOPEZ, JUAN", "the administrator"));
                 user.Until(() => user.Page is AdminPage, "the administrator's card");
 

@@ -13,11 +13,6 @@ namespace Ixtania.Tests.Jobs
 {
     public class CompanyTests
     {
-        private static ListView Results(User user)
-        {
-            return user.Find<ListViewWithEmptySupport>("Results").List;
-        }
-
         [Fact]
         public void TheProvinceAndTypeFiltersNarrowTheSearchAndCancelClearsIt()
         {
@@ -26,7 +21,7 @@ namespace Ixtania.Tests.Jobs
             {
                 user.LogIn("ana@example.com");
                 user.Search("norvanta");
-                var results = Results(user);
+                var results = user.Results;
                 user.Until(() => user.Rows<object>(results).Length == 5, "the first page");
                 var first = user.Rows<CompanyBrowserResultViewModel>(results)[0];
                 Assert.Contains(first.FormattedName.Spans, x => x.Text == "NORVANTA" && x.ForegroundColor == Color.Blue);
@@ -56,7 +51,7 @@ namespace Ixtania.Tests.Jobs
             {
                 user.LogIn("luis@example.com");
                 user.Search("norvanta");
-                var results = Results(user);
+                var results = user.Results;
                 user.Until(() => user.Rows<object>(results).Length == 5, "the first page");
                 user.OnMain(() => results.ScrollTo(user.Rows<object>(results).Last(), ScrollToPosition.End, false));
                 user.Until(() => user.Rows<object>(results).Length == 7, "the second page");
@@ -71,7 +66,7 @@ namespace Ixtania.Tests.Jobs
             {
                 user.LogIn("ana@example.com");
                 user.Search("ventures");
-                var results = Results(user);
+                var results = user.Results;
                 user.Until(() => user.Rows<object>(results).Length == 1, "the result");
                 user.Tap("Cancelar");
                 var history = user.Find<ListView>("SearchHistory");
@@ -95,10 +90,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                user.Search("calle uría");
-                var results = Results(user);
-                user.Until(() => user.Rows<object>(results).Length == 2, "the results");
-                user.TapRow(results, 1);
+                user.OpenResult("calle uría", 2, 1);
                 user.Until(() => user.Page is CompanyMasterPage, "the card");
                 Assert.Equal("NORVANTA SOCIEDAD LIMITADA", user.OnMain(() => user.Page.Title));
                 var screen = user.Screen;
@@ -121,10 +113,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                user.Search("estudialia");
-                var results = Results(user);
-                user.Until(() => user.Rows<object>(results).Length == 1, "the result");
-                user.TapRow(results, 0);
+                user.OpenResult("estudialia", 1, 0);
                 user.Tap(user.Find<BlockTextWithActionImageControl<UrlInfo>>(x => true, "the web"));
                 Assert.Equal(new[] { "'http://www.estudialia example' no es una direccion valida." }, user.Toasts);
             });
@@ -137,10 +126,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                user.Search("calle uría");
-                var results = Results(user);
-                user.Until(() => user.Rows<object>(results).Length == 2, "the results");
-                user.TapRow(results, 1);
+                user.OpenResult("calle uría", 2, 1);
                 user.Tap(user.Find<LinkDisplayElement>(x => x.FindByName<Label>("personName").Text == "FERNANDEZ RUIZ, MARIA", "the administrator"));
                 user.Until(() => user.Page is AdminPage, "the administrator's card");
 
@@ -156,10 +142,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("luis@example.com");
-                user.Search("calle uría");
-                var results = Results(user);
-                user.Until(() => user.Rows<object>(results).Length == 2, "the results");
-                user.TapRow(results, 1);
+                user.OpenResult("calle uría", 2, 1);
                 user.Until(() => user.Page is CompanyMasterPage, "the card");
 
                 user.TapTab("ReportId");
@@ -187,10 +170,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("luis@example.com");
-                user.Search("ventures");
-                var results = Results(user);
-                user.Until(() => user.Rows<object>(results).Length == 1, "the result");
-                user.TapRow(results, 0);
+                user.OpenResult("ventures", 1, 0);
                 user.TapTab("ReportId");
                 user.Find<Label>(x => x.Text == "Informe de NORVANTA VENTURES SL", "the report");
                 Assert.Empty(user.OnMain(() => user.Application.MainPage.Navigation.ModalStack));

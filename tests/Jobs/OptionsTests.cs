@@ -14,10 +14,7 @@ namespace Ixtania.Tests.Jobs
         private static void OpenCard(User user, string email)
         {
             user.LogIn(email);
-            user.Search("calle uría");
-            var results = user.Find<ListViewWithEmptySupport>("Results").List;
-            user.Until(() => user.Rows<object>(results).Length == 2, "the results");
-            user.TapRow(results, 1);
+            user.OpenResult("calle uría", 2, 1);
             user.Until(() => user.Page is CompanyMasterPage, "the card");
         }
 

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Net.Http;
 using Android.Widget;
 using Ixtania.XForms;
-using Ixtania.XForms.Controls;
 using Ixtania.XForms.Data;
 using Ixtania.XForms.Data.Interfaces.Common.Model;
 using Ixtania.XForms.Data.Interfaces.Platform;
@@ -23,7 +22,7 @@ namespace Ixtania.Tests.Jobs
         {
             user.Until(() => user.Page is CompanyBrowsePage, "the browser");
             user.Search(text);
-            return user.Find<ListViewWithEmptySupport>("Results").List;
+            return user.Results;
         }
 
         [Fact]
@@ -69,9 +68,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                var results = SearchCompanies(user, "telmaro");
-                user.Until(() => user.Rows<object>(results).Length == 1, "the result");
-                user.TapRow(results, 0);
+                user.OpenResult("telmaro", 1, 0);
                 user.Find<Label>(x => x.Text == "(6 euros)", "the report's price");
                 user.Tap("OkButton");
                 user.Until(() => user.Page is CompanyMasterPage page && page.Title == "NORVANTA SOCIEDAD LIMITADA", "the named company");
@@ -87,10 +84,7 @@ namespace Ixtania.Tests.Jobs
             {
                 user.LogIn("ana@example.com");
                 user.SelectTab("ADMINISTRADOR");
-                user.Search("garcia");
-                var results = user.Find<ListViewWithEmptySupport>("Results").List;
-                user.Until(() => user.Rows<object>(results).Length == 2, "the results");
-                user.TapRow(results, 0);
+                user.OpenResult("garcia", 2, 0);
                 user.Find<Label>(x => x.Text == "(3 euros)", "the report's price");
                 user.Tap("OkButton");
                 user.Until(() => user.Page is AdminPage page && page.Title == "GARCIA LOPEZ, JUAN", "the named administrator");

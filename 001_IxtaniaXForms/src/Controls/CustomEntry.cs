@@ -23,15 +23,5 @@ namespace Ixtania.XForms.Controls
         {
             this.returnButton = returnButton;
         }
-
-        public void SetEntryFocus()
-        {
-            Focus();
-        }
-
-        public void SetEntryUnfocus()
-        {
-            Unfocus();
-        }
     }
 }
