@@ -117,6 +117,7 @@ namespace Android.App
         private EventHandler<DialogClickEventArgs> positive;
         private EventHandler<DialogClickEventArgs> negative;
 
+        public string Title { get; private set; }
         public string Message { get; private set; }
         public string PositiveText { get; private set; }
         public string NegativeText { get; private set; }
@@ -136,6 +137,12 @@ namespace Android.App
 
             public Builder(Context context)
             {
+            }
+
+            public Builder SetTitle(string title)
+            {
+                dialog.Title = title;
+                return this;
             }
 
             public Builder SetMessage(string message)

@@ -1,9 +1,9 @@
 // Stand-in of Xamarin.Forms' Android platform: Forms.Init installs headless platform services
 // (the main looper as the main thread, the app's assemblies, a ticker and timers so that
 // animations run to their end, opened URIs as intents) and registers the exported renderers;
-// LoadApplication shows the app's pages and gives the elements on screen the renderers exported
-// for them, with the base renderers' work (native controls kept in step with their elements,
-// toolbar, tabs, scroll container).
+// LoadApplication shows the app's pages (their alerts as dialogs) and gives the elements on screen
+// the renderers exported for them, with the base renderers' work (native controls kept in step
+// with their elements, toolbar, tabs, scroll container).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -25,6 +25,7 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
+using AlertDialog = Android.App.AlertDialog;
 using AppCompatButton = Android.Support.V7.Widget.AppCompatButton;
 using AppResources = Android.Views.AppResources;
 using AView = Android.Views.View;
@@ -598,10 +599,24 @@ namespace Xamarin.Forms.Platform.Android
         public Platform Platform { get; private set; }
 
         /// <summary>
-        /// Starts the app and shows its main page, with the renderers of what is on screen.
+        /// Starts the app and shows its main page, with the renderers of what is on screen; the
+        /// pages' alerts show as dialogs, whose buttons give the alert's answer.
         /// </summary>
         protected void LoadApplication(Application application)
         {
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) =>
+            {
+                var dialog = new AlertDialog.Builder(this).SetTitle(alert.Title).SetMessage(alert.Message);
+                if (alert.Accept != null)
+                {
+                    dialog.SetPositiveButton(alert.Accept, (s, e) => alert.SetResult(true));
+                }
+                if (alert.Cancel != null)
+                {
+                    dialog.SetNegativeButton(alert.Cancel, (s, e) => alert.SetResult(false));
+                }
+                dialog.Show();
+            });
             Application.SetCurrentApplication(application);
             Platform = new Platform(this, application);
             application.SendStart();

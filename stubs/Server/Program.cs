@@ -652,8 +652,9 @@ namespace Ixtania.Server
         }
 
         /// <summary>
-        /// The company card: contact (hidden from guests), administrators, activity, indicators,
-        /// solvency scale and sales chart, with the report offered at the user's price.
+        /// The company card: contact (hidden from guests), administrators, activity, indicators
+        /// under a header (last year, solvency, the sales legend), solvency scale and sales chart,
+        /// with the report offered at the user's price.
         /// </summary>
         private static IResult CompanyCard(HttpRequest request)
         {
@@ -713,11 +714,24 @@ namespace Ixtania.Server
             {
                 var years = company.Sales.Keys.ToList();
                 int last = company.Sales[years[^1]], previous = company.Sales[years[^2]];
-                groups.Add(Group("Indicadores", new object[]
+                var header = new
+                {
+                    literal = "Situación",
+                    Valores = new
+                    {
+                        Dato = new object[]
+                        {
+                            new { Literal = "Último ejercicio:", Valor = years[^1] },
+                            new { Literal = "Solvencia", Valor = "Empresa: " + company.Rating, Valor2 = "Media del sector: " + company.SectorRating },
+                            new { Literal = "Leyenda", Valor = last >= previous ? "Ventas al alza" : "Ventas a la baja", Valor2 = "frente a " + years[^2], Id_Icono = last >= previous ? "ICO_UP" : "ICO_DOWN", Duracion = (12 * years.Count).ToString() }
+                        }
+                    }
+                };
+                groups.Add(ParentGroup("Situación", Group("Indicadores", new object[]
                 {
                     new { Literal = "Ventas " + years[^1], Tipo = "TXT", Valor = Euros(last), Id_Icono = last >= previous ? "ICO_UP" : "ICO_DOWN", Valor_2 = "en " + years[^2] + ": " + Euros(previous) },
                     new { Literal = "Estado", Tipo = "TXT", Valor = company.Status, Id_Icono = company.Status == "Activa" ? "ICO_PELOTA_VERDE" : "ICO_PELOTA_ROJA", Valor_2 = "desde " + company.Founded }
-                }));
+                }, ("Distribucion", "ventas_resultados"), ("cabecera", header))));
                 groups.Add(Group("Solvencia", new[]
                 {
                     Value("Empresa", "NUM", company.Rating),

@@ -4,6 +4,7 @@ using Ixtania.XForms.Controls.InfoBlocks;
 using Ixtania.XForms.Data.Interfaces.Platform;
 using Ixtania.XForms.Pages.Admin;
 using Ixtania.XForms.Pages.Company;
+using Ixtania.XForms.Popups;
 using Ixtania.XForms.ViewModels.Browser;
 using Ixtania.XForms.ViewModels.InfoBlocks;
 using Xamarin.Forms;
@@ -73,6 +74,7 @@ namespace Ixtania.Tests.Jobs
                 Assert.Equal(new[] { "ventures" }, user.Rows<string>(history));
                 Assert.Equal(new[] { "ventures" }, user.OnMain(() => DependencyService.Get<IPreferencesService>().GetKey<string[]>("Location.SearchHistory")));
 
+                user.Settle();
                 user.OnMain(() => history.SelectedItem = "ventures");
                 user.Until(() => user.Rows<CompanyBrowserResultViewModel>(results).SingleOrDefault()?.Name == "NORVANTA VENTURES SL", "the search again");
 
@@ -103,6 +105,41 @@ namespace Ixtania.Tests.Jobs
                 user.Tap(user.Find<BlockTextWithActionImageControl<AddressInfo>>(x => true, "the address"));
                 Assert.Equal(new[] { "tel:985000001", "http://maps.google.com/maps?daddr=43.3619,-5.8494" },
                     Android.Emulator.StartedIntents.Select(x => x.Data.ToString()));
+            });
+        }
+
+        [Fact]
+        public void TheCardsHelpAndHeaderValuesShowInAlertsAndTheLegendInAPopup()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                void CloseAlert(string title, string message)
+                {
+                    user.Until(() => Android.Emulator.Dialogs.Count == 1, "the alert " + title);
+                    var alert = user.OnMain(() => Android.Emulator.Dialogs[0]);
+                    Assert.Equal((title, message, "Ok"), (alert.Title, alert.Message, alert.NegativeText));
+                    user.OnMain(() => alert.Click(false));
+                    Assert.Empty(Android.Emulator.Dialogs);
+                }
+                Grid Header(string literal) => user.Find<Grid>(x => x.GestureRecognizers.Count > 0 && x.Children.OfType<Label>().Any(l => l.Text == literal), literal);
+
+                user.LogIn("ana@example.com");
+                user.OpenResult("calle uría", 2, 1);
+                var help = user.Find<StackLayout>(x => x.GestureRecognizers.Count > 0 && x.Children.OfType<Label>().Any(l => l.Text.StartsWith("Ayuda.")), "the help link");
+                user.Tap(help);
+                CloseAlert(user.OnMain(() => help.Children.OfType<Label>().Single().Text), "Datos del Registro Mercantil");
+
+                user.Find<Label>(x => x.Text == "Último ejercicio: 2022", "the value shown inline");
+                user.Tap(Header("Solvencia"));
+                CloseAlert("Solvencia", "- Empresa: 3 \n \n- Media del sector: 2");
+
+                user.Tap(Header("Leyenda"));
+                var legend = user.Find<ViewDialog>(x => true, "the legend");
+                Assert.Contains("Ventas al alza", user.Screen);
+                Assert.Contains("meses 48 Para este plan", user.Screen);
+                user.Tap(user.Find<Button>(x => x.Text == "Ok", "its button"));
+                user.Until(() => user.Page is CompanyMasterPage, "the card again");
             });
         }
 

@@ -53,7 +53,8 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.Start();
-                SearchCompanies(user, "telmaro");
+                user.Until(() => user.Page is CompanyBrowsePage, "the browser");
+                user.Search("telmaro");
                 user.Find<Label>(x => x.Text == "SESIÓN EXPIRADA", "the message");
                 user.Tap("Ok");
                 user.Until(() => user.Page is WelcomePage, "the welcome page");

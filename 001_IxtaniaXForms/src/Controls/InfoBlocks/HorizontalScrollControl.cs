@@ -15,7 +15,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             // With a null Cabecera no header is added and the bar follows the title directly.
             if (block.Cabecera != null) 
             {
-                AddHeader(block);
+                Children.Add(AddHeader(block));
             }
             Padding = new Thickness(5, 0, 5, 5);
             ScrollViewCustomBar scrollViewCustomBar = new ScrollViewCustomBar(block);

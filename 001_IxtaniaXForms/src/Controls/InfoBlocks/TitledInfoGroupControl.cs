@@ -16,8 +16,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
         private const string LEYENDA_NAME = "leyenda";
 
         /// <summary>
-        /// Only a TitledInfoGroup gets a title and header. AddHeader's returned view is discarded
-        /// here, so the header grid is built but never added to Children.
+        /// Only a TitledInfoGroup gets a title and header; the header grid follows the title.
         /// </summary>
         public TitledInfoGroupControl(InfoGroup block)
         {
@@ -27,7 +26,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                 AddTitle(titledBlock);
                 if (titledBlock.Cabecera != null)
                 {
-                    AddHeader(titledBlock);
+                    Children.Add(AddHeader(titledBlock));
                 }
             }
 
