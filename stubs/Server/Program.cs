@@ -714,6 +714,7 @@ namespace Ixtania.Server
             {
                 var years = company.Sales.Keys.ToList();
                 int last = company.Sales[years[^1]], previous = company.Sales[years[^2]];
+                var trend = last >= previous ? "ICO_UP" : "ICO_DOWN";
                 var header = new
                 {
                     literal = "Situación",
@@ -723,13 +724,13 @@ namespace Ixtania.Server
                         {
                             new { Literal = "Último ejercicio:", Valor = years[^1] },
                             new { Literal = "Solvencia", Valor = "Empresa: " + company.Rating, Valor2 = "Media del sector: " + company.SectorRating },
-                            new { Literal = "Leyenda", Valor = last >= previous ? "Ventas al alza" : "Ventas a la baja", Valor2 = "frente a " + years[^2], Id_Icono = last >= previous ? "ICO_UP" : "ICO_DOWN", Duracion = (12 * years.Count).ToString() }
+                            new { Literal = "Leyenda", Valor = last >= previous ? "Ventas al alza" : "Ventas a la baja", Valor2 = "frente a " + years[^2], Id_Icono = trend, Duracion = (12 * years.Count).ToString() }
                         }
                     }
                 };
                 groups.Add(ParentGroup("Situación", Group("Indicadores", new object[]
                 {
-                    new { Literal = "Ventas " + years[^1], Tipo = "TXT", Valor = Euros(last), Id_Icono = last >= previous ? "ICO_UP" : "ICO_DOWN", Valor_2 = "en " + years[^2] + ": " + Euros(previous) },
+                    new { Literal = "Ventas " + years[^1], Tipo = "TXT", Valor = Euros(last), Id_Icono = trend, Valor_2 = "en " + years[^2] + ": " + Euros(previous) },
                     new { Literal = "Estado", Tipo = "TXT", Valor = company.Status, Id_Icono = company.Status == "Activa" ? "ICO_PELOTA_VERDE" : "ICO_PELOTA_ROJA", Valor_2 = "desde " + company.Founded }
                 }, ("Distribucion", "ventas_resultados"), ("cabecera", header))));
                 groups.Add(Group("Solvencia", new[]

@@ -135,7 +135,7 @@ namespace Ixtania.Tests.Jobs
                 CloseAlert("Solvencia", "- Empresa: 3 \n \n- Media del sector: 2");
 
                 user.Tap(Header("Leyenda"));
-                var legend = user.Find<ViewDialog>(x => true, "the legend");
+                user.Find<ViewDialog>(x => true, "the legend");
                 Assert.Contains("Ventas al alza", user.Screen);
                 Assert.Contains("meses 48 Para este plan", user.Screen);
                 user.Tap(user.Find<Button>(x => x.Text == "Ok", "its button"));
