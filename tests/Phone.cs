@@ -339,6 +339,34 @@ namespace Ixtania.Tests
         }
 
         /// <summary>
+        /// Taps the search bar, types the first text and presses the search key, then types the
+        /// second and presses it again before the first answer can come.
+        /// </summary>
+        public void SearchTwice(string first, string second)
+        {
+            var bar = Find<SearchBar>(x => true, "the search bar");
+            Settle();
+            OnMain(() => bar.Focus());
+            OnMain(() =>
+            {
+                bar.Text = first;
+                ((ISearchBarController)bar).OnSearchButtonPressed();
+                bar.Text = second;
+                ((ISearchBarController)bar).OnSearchButtonPressed();
+            });
+        }
+
+        /// <summary>
+        /// Waits for the error dialog and closes it with its button.
+        /// </summary>
+        public void CloseErrorDialog()
+        {
+            Until(() => Screen.Contains("ERROR"), "the error dialog");
+            Tap("OkButton");
+            Until(() => !Screen.Contains("ERROR"), "the error dialog closed");
+        }
+
+        /// <summary>
         /// The result list of the browser's tab on screen.
         /// </summary>
         public ListView Results => Find<Ixtania.XForms.Controls.ListViewWithEmptySupport>("Results").List;

@@ -90,6 +90,7 @@ namespace Ixtania.XForms.Data
 						} catch (InvalidSessionException) {
 								await sSessionService.LoginSessionAsync ();
 
+								parameters = parameters ?? new Dictionary<string, string> ();
 								parameters.Remove ("s");
 								parameters.Add ("s", sSessionService.Session.ToString ());
 								url = PrepareUrl (urlPattern, parameters);

@@ -22,8 +22,10 @@ namespace Ixtania.XForms.Data
 
 						HttpClient hc = Xamarin.Forms.DependencyService.Get<IHttpClientFactory> ().Default ();
 
-						HttpResponseMessage http = await hc.GetAsync (url);
-						Stream stream = (await http.Content.ReadAsStreamAsync ());
+						using HttpResponseMessage http = await hc.GetAsync (url);
+						// An error answer raises HttpRequestException instead of being written.
+						http.EnsureSuccessStatusCode ();
+						using Stream stream = (await http.Content.ReadAsStreamAsync ());
 
 						await Xamarin.Forms.DependencyService.Get<IFileService> ().Write (stream, directory, fileName);
 				}

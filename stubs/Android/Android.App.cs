@@ -122,6 +122,8 @@ namespace Android.App
         public string PositiveText { get; private set; }
         public string NegativeText { get; private set; }
 
+        public event EventHandler CancelEvent;
+
         /// <summary>
         /// The user's tap on a button of the dialog.
         /// </summary>
@@ -129,6 +131,15 @@ namespace Android.App
         {
             Emulator.Dialogs.Remove(this);
             (positiveButton ? positive : negative)?.Invoke(this, new DialogClickEventArgs());
+        }
+
+        /// <summary>
+        /// The user's back key or tap outside the dialog.
+        /// </summary>
+        public void Cancel()
+        {
+            Emulator.Dialogs.Remove(this);
+            CancelEvent?.Invoke(this, EventArgs.Empty);
         }
 
         public class Builder

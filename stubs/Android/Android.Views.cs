@@ -412,7 +412,7 @@ namespace Android.Widget
         public GravityFlags Gravity { get; set; }
         public ImeAction ImeOptions { get; set; }
         public InputTypes InputType { get; set; } = InputTypes.ClassText;
-        public PaintFlags PaintFlags { get; set; }
+        public PaintFlags PaintFlags { get; set; } = PaintFlags.AntiAlias;
         public bool ShowSoftInputOnFocus { get; set; } = true;
         public bool SelectAllOnFocus { get; private set; }
         public bool AllCaps { get; private set; }

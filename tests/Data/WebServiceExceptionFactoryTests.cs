@@ -44,6 +44,12 @@ namespace Ixtania.Tests.Data
         }
 
         [Fact]
+        public async Task AnErrorWithoutABodyStillGivesItsException()
+        {
+            Assert.IsType<UnknownException>(await new WebServiceExceptionFactory().GetException(Response(204, "")));
+        }
+
+        [Fact]
         public async Task OkIsNoErrorAndRedirectCarriesItsLink()
         {
             var factory = new WebServiceExceptionFactory();

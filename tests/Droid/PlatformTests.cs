@@ -68,6 +68,12 @@ namespace Ixtania.Tests.Droid
                 user.Until(() => Android.Emulator.StartedIntents.Count == 2, "the edit screen");
                 Assert.Equal(Intent.ActionEdit, Android.Emulator.StartedIntents[1].Action);
 
+                var asked = user.OnMain(() => DependencyService.Get<IContactService>().PutContactInAddressBook(card.Contact));
+                user.Until(() => Android.Emulator.Dialogs.Count == 1, "the question again");
+                user.OnMain(() => Android.Emulator.Dialogs[0].Cancel());
+                user.Until(() => asked.IsCompleted, "the dismissed question taken as no");
+                Assert.Equal(2, Android.Emulator.StartedIntents.Count);
+
                 var contacts = user.OnMain(() => DependencyService.Get<IContactService>().OpenAddress_iOS());
                 Assert.Equal(new[] { "Oficina Madrid 91 000 00 06" }, contacts.Select(x => x.FirstName + " " + x.LastName + " " + string.Join(",", x.Phones)));
             });

@@ -96,7 +96,7 @@ namespace Ixtania.Tests.Droid
                 Assert.False(content.VerticalScrollBarEnabled);
                 Assert.False(content.ScrollbarFadingEnabled);
 
-                Assert.Equal(PaintFlags.UnderlineText, Renderer<UnderlinedLabelRenderer>(user, label).Control.PaintFlags);
+                Assert.Equal(PaintFlags.AntiAlias | PaintFlags.UnderlineText, Renderer<UnderlinedLabelRenderer>(user, label).Control.PaintFlags);
             });
         }
     }

@@ -76,6 +76,12 @@ namespace Ixtania.Tests.Forms
             Assert.IsType<IconTrapezoidInfo>(market[1].InfoElements.Single());
             Assert.Equal("A", Assert.IsType<ScaleElementInfo>(market[2].InfoElements.Single()).IconText);
 
+            // A layout group with subgroups of its own holds its own values once.
+            var ratios = Build(@"{'Literal':'Ratios','Distribucion':'ratios','Valores':{
+                'AGRUPACION_N3':[{'Literal':'Bolsa','Valores':{'Dato':[{'Literal':'A','Tipo':'TXT','Valor':'1'}]}}],
+                'Dato':[{'Literal':'Nota','Tipo':'TXT','Valor':'7'}]}}");
+            Assert.Single(ratios.InfoElements.OfType<TextInfo>());
+
             // A layout that is not known makes the whole card fall back to plain titled groups.
             var fallback = Build(@"{'Literal':'Ficha','Valores':{'AGRUPACION_N2':[
                 {'Literal':'Informes','Distribucion':'scroll','Valores':{'Dato':[{'Literal':'A','Tipo':'TXT','Valor':'1'}]}},

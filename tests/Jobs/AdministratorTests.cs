@@ -45,7 +45,9 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                var results = SearchAdministrators(user, "juan");
+                user.SelectTab("ADMINISTRADOR");
+                user.SearchTwice("juan", "garcia");
+                var results = user.Results;
                 user.Until(() => user.Rows<AdministratorBrowseResultViewModel>(results).Select(x => x.Name).SequenceEqual(new[] { "GARCIA LOPEZ, JUAN" }), "the match");
                 Assert.Contains(user.Rows<AdministratorBrowseResultViewModel>(results)[0].FormattedName.Spans, x => x.Text == "JUAN" && x.ForegroundColor == Color.Blue);
 
@@ -102,6 +104,15 @@ namespace Ixtania.Tests.Jobs
                 user.Tap("OkButton");
                 user.Find<Label>(x => x.Text == "Empresas vinculadas", "the report");
                 Assert.DoesNotContain("Datos del administrador", user.Screen);
+
+                var report = user.Page;
+                user.Back();
+                user.Tap(user.Find<LinkDisplayElement>(x => x.FindByName<Label>("personName").Text == "GARCIA LOPEZ, JUAN", "the administrator again"));
+                user.Until(() => user.Page is AdminPage && user.Page != report, "the card again");
+                user.Settle();
+                System.Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", "http://127.0.0.1:9/app-movil/");
+                user.TapTab("ReportId");
+                user.CloseErrorDialog();
             });
         }
     }

@@ -31,13 +31,17 @@ namespace Ixtania.Tests.Jobs
                 var picker = user.OnMain(() => ((IElementController)provinces).LogicalChildren.OfType<Picker>().Single());
                 user.OnMain(() => picker.SelectedIndex = 3);
                 user.Until(() => user.Rows<CompanyBrowserResultViewModel>(results).Select(x => x.Provincia).SequenceEqual(new[] { "Bizkaia" }), "the companies of Bizkaia");
+                var bar = user.Find<SearchBar>(x => true, "the bar");
+                user.OnMain(() => bar.Text = "norvanta n");
+                user.OnMain(() => bar.Text = "norvanta");
+                user.Settle();
+                Assert.Equal("Bizkaia", user.OnMain(() => ((CompanyBrowseViewModel)user.Page.BindingContext).SelectedProvince?.Literal));
 
                 user.TapTab("SELFEMPLOYED");
                 user.Until(() => user.Rows<object>(results).Length == 0, "no result");
                 user.Find<Label>(x => x.Text?.Contains("NO SE HA ENCONTRADO NINGUN RESULTADO") == true, "the empty message");
 
                 user.Tap("Cancelar");
-                var bar = user.Find<SearchBar>(x => true, "the bar");
                 user.Until(() => user.Rows<object>(results).Length == 0 && bar.Text == "", "the search cleared");
                 Assert.Null(user.OnMain(() => ((CompanyBrowseViewModel)user.Page.BindingContext).SelectedProvince));
                 Assert.Null(user.OnMain(() => ((CompanyBrowseViewModel)user.Page.BindingContext).SelectedCompanyType));
@@ -51,9 +55,13 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("luis@example.com");
-                user.Search("norvanta");
+                var bar = user.Find<SearchBar>(x => true, "the bar");
+                user.OnMain(() => bar.Focus());
+                user.OnMain(() => ((ISearchBarController)bar).OnSearchButtonPressed());
                 var results = user.Results;
-                user.Until(() => user.Rows<object>(results).Length == 5, "the first page");
+                user.Until(() => user.Rows<CompanyBrowserResultViewModel>(results).Any(x => x.Name == "LOPEZ MARTIN, PEDRO"), "every company");
+                user.Search("norvanta");
+                user.Until(() => user.Rows<CompanyBrowserResultViewModel>(results).Count(x => x.Name.Contains("NORVANTA")) == 5, "the first page");
                 user.OnMain(() => results.ScrollTo(user.Rows<object>(results).Last(), ScrollToPosition.End, false));
                 user.Until(() => user.Rows<object>(results).Length == 7, "the second page");
             });
@@ -66,7 +74,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                user.Search("ventures");
+                user.SearchTwice("ventures", "norvanta");
                 var results = user.Results;
                 user.Until(() => user.Rows<object>(results).Length == 1, "the result");
                 user.Tap("Cancelar");

@@ -60,6 +60,14 @@ namespace Ixtania.Tests.Jobs
                 user.Until(() => user.Toasts.Length == 2, "the second message");
                 Assert.Equal("El campo excede de la longitud máxima admitida", user.Toasts[1]);
 
+                user.Type("telephoneEntry", "600000001");
+                user.Type("emailEntry", "ana@");
+                user.Tap("BtnSave");
+                user.Until(() => user.Toasts.Length == 3, "the third message");
+                Assert.Equal("PETICIÓN INCORRECTA", user.Toasts[2]);
+                var emailFrame = user.Find<Frame>("emailFrame");
+                user.Until(() => emailFrame.BackgroundColor == Color.Red, "the e-mail marked");
+
                 var profile = OpenProfile(user);
                 Assert.Equal("Ana Pérez", user.OnMain(() => profile.FindByName<Entry>("nombreEntry").Text));
             });

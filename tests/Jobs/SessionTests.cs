@@ -105,13 +105,42 @@ namespace Ixtania.Tests.Jobs
                 user.LogIn("ana@example.com");
                 user.OpenMenu();
                 user.Tap("Perfil");
-                user.Type("emailEntry", "ana@@example");
-                user.Tap("BtnSave");
+                user.Tap("labelChangePassword");
+                user.Type("oldPasswordEntry", "Clave123");
+                user.Type("newPasswordEntry", "sindigitos");
+                user.Tap("BtnSavePassword");
                 user.Until(() => user.Toasts.Length == 2, "the messages");
                 lock (Android.Emulator.Toasts)
                 {
-                    Assert.Equal(new[] { ("Email no válido", ToastLength.Short), ("Email no válido", ToastLength.Long) }, Android.Emulator.Toasts);
+                    var message = "La nueva contraseña no cumple los requisitos";
+                    Assert.Equal(new[] { (message, ToastLength.Short), (message, ToastLength.Long) }, Android.Emulator.Toasts);
                 }
+            });
+        }
+
+        [Fact]
+        public void ARequestThatCannotBeMadeShowsAnErrorAndLaterTapsStillWork()
+        {
+            using var phone = new Phone();
+            phone.Run(async user =>
+            {
+                user.LogIn("ana@example.com");
+                var service = System.Environment.GetEnvironmentVariable("IXTANIA_BASE_URL");
+                System.Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", "http://127.0.0.1:9/app-movil/");
+                user.Search("ventures");
+                user.CloseErrorDialog();
+
+                var browser = user.Page;
+                user.OpenMenu();
+                user.Tap("Perfil");
+                user.Until(() => !((MasterDetailPage)user.Application.MainPage).Master.IsBusy, "the failed request");
+                System.Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", service);
+                user.Tap("Perfil");
+                user.Until(() => user.Page != browser && user.Page is Ixtania.XForms.Pages.UserProfile.UserPage, "the profile");
+
+                System.Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", "http://127.0.0.1:9/app-movil/");
+                user.Tap("BtnSave");
+                user.CloseErrorDialog();
             });
         }
     }

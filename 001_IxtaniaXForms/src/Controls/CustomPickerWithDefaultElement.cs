@@ -122,13 +122,14 @@ namespace Ixtania.XForms.Controls
 
         /// <summary>
         /// Inner index 0 and -1 both read as -1, and reading also writes -1 back to the picker.
-        /// Other indexes shift down by one, so inner 3 reads as 2.
+        /// Other indexes shift down by one, so inner 3 reads as 2; writing 2 selects inner 3, and
+        /// writing -1 clears the selection.
         /// </summary>
         public int SelectedIndex
         {
             get => ComboPicker.SelectedIndex == 0 || ComboPicker.SelectedIndex == -1
                 ? ComboPicker.SelectedIndex = -1 : ComboPicker.SelectedIndex - 1;
-            set => ComboPicker.SelectedIndex = value;
+            set => ComboPicker.SelectedIndex = value == -1 ? -1 : value + 1;
         }
 
         private CustomComboPickerSkin FakeComboPicker;

@@ -46,7 +46,7 @@ namespace Ixtania.XForms.Controls
 			set
 			{
 				this.SetValue(SelectedItemProperty, value);
-				if (ItemsSource.Contains(SelectedItem))
+				if (ItemsSource != null && ItemsSource.Contains(SelectedItem))
 				{
 					// The setter below takes a raw Items position, so +1 skips the placeholder.
 					// ItemsSource index 2 becomes Items position 3.
@@ -144,7 +144,8 @@ namespace Ixtania.XForms.Controls
 			ExtendedPickerWithDefaultElement picker = (ExtendedPickerWithDefaultElement)bindable;
 			if (picker.ItemsSource != null)
 			{
-				// Added before the items so that the placeholder takes position 0.
+				// A reload starts from an empty list, then the placeholder takes position 0.
+				picker.Items.Clear();
 				picker.Items.Add(TextResources.ExtendedPickerDefaultText);
 				var index = 0;
 				foreach (var item in picker.ItemsSource)
@@ -153,10 +154,10 @@ namespace Ixtania.XForms.Controls
 					if (picker.DisplayProperty != null)
 					{
 						// DisplayProperty is matched to a runtime property without regard to case.
-						// If nothing matches, the entry text is empty.
+						// If nothing matches, or its value is null, the entry text is empty.
 						var prop = item.GetType().GetRuntimeProperties().FirstOrDefault(p => string.Equals(p.Name, picker.DisplayProperty, StringComparison.OrdinalIgnoreCase));
 						if (prop != null)
-							text = prop.GetValue(item).ToString();
+							text = prop.GetValue(item)?.ToString() ?? string.Empty;
 					}
 					else
 					{

@@ -28,8 +28,8 @@ namespace Ixtania.XForms.Controls
             // same collection does not update the label.
             if (AreChangingTheItemsOfTheListView(e.PropertyName))
             {
-                // Enumerates the whole source. An empty source shows the message.
-                if (listView.ItemsSource.Cast<object>().Count() == 0)
+                // Enumerates the whole source. An empty or null source shows the message.
+                if ((listView.ItemsSource?.Cast<object>().Count() ?? 0) == 0)
                 {
                     NoResultsLabel.IsVisible = true;
                     NoResultsLabel.Opacity = 1;

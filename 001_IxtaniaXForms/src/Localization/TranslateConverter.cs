@@ -28,7 +28,7 @@ namespace Ixtania.XForms.Localization
 			string translationKey = null;
 
 			if (mNestedConverter != null)
-				translationKey = mNestedConverter.Convert(value, targetType, parameter, culture).ToString();
+				translationKey = mNestedConverter.Convert(value, targetType, parameter, culture)?.ToString();
 			else if (value != null)
 				translationKey = value.ToString();
 			else

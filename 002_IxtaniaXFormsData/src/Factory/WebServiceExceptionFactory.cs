@@ -78,17 +78,17 @@ namespace Ixtania.XForms.Data.Factory {
     /// <summary>
     /// Error bodies come in two shapes: the control block wrapped in a "Control" field, or at the
     /// top level. The wrapped form is tried first; if it has no Control, the same text is read
-    /// again as a bare ControlData.
+    /// again as a bare ControlData. An empty body gives an empty control block.
     /// </summary>
     private async Task<ControlData> GetControlData(HttpResponseMessage responseMessage) {
       string content = await responseMessage.Content.ReadAsStringAsync();
       CaptureControlData captureControlData = JsonConvert.DeserializeObject<CaptureControlData>(content);
-      if (captureControlData.Control != null) {
+      if (captureControlData?.Control != null) {
         return captureControlData.Control;
       }
 
       ControlData controlData = JsonConvert.DeserializeObject<ControlData>(content);
-      return controlData;
+      return controlData ?? new ControlData();
     }
 
     /// <summary>

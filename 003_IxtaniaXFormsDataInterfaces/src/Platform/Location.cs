@@ -33,8 +33,8 @@ namespace Ixtania.XForms.Data.Interfaces.Platform
 		}
 		public override int GetHashCode()
 		{
-			// Throws when Description is null, which the constructor taking a description allows.
-			return Description.GetHashCode() ^ Latitude.GetHashCode() ^ Longitude.GetHashCode();
+			// A null Description, which the constructor taking a description allows, hashes as 0.
+			return (Description?.GetHashCode() ?? 0) ^ Latitude.GetHashCode() ^ Longitude.GetHashCode();
 		}
 	}
 }

@@ -78,11 +78,18 @@ namespace Ixtania.XForms.Droid.Platform
         {
             var thisActivity = (Xamarin.Forms.Forms.Context as MainActivity);
             ICursor c = thisActivity.ContentResolver.Query(ContactsContract.CommonDataKinds.Phone.ContentUri, new string[] { ContactsContract.Data.InterfaceConsts.LookupKey }, "name_raw_contact_id = ?", new string[] { id.ToString() }, null);
-            if (c.MoveToFirst())
+            try
             {
-                return c.GetString(c.GetColumnIndex(ContactsContract.Data.InterfaceConsts.LookupKey));
+                if (c.MoveToFirst())
+                {
+                    return c.GetString(c.GetColumnIndex(ContactsContract.Data.InterfaceConsts.LookupKey));
+                }
+                throw new ContactCannotBeUpdatedException();
             }
-            throw new ContactCannotBeUpdatedException();
+            finally
+            {
+                c.Close();
+            }
         }
 
         /// <summary>
@@ -92,11 +99,12 @@ namespace Ixtania.XForms.Droid.Platform
         private void FillIntentWithWebsites(Contact contact, Intent intent, Contact updatingThis = null)
         {
             var wAddWebsies = GetValuesToAdd(contact, updatingThis, (x) => x.WebSites);
+            // One list holds a row per website, so the extra carries all of them.
+            var intentData = new System.Collections.Generic.List<ContentValues>();
             foreach (var web in wAddWebsies)
             {
                 if (IsValidContactField(web))
                 {
-                    var intentData = new System.Collections.Generic.List<ContentValues>();
                     var contentRow = new ContentValues();
                     contentRow.Put(ContactsContract.Data.InterfaceConsts.Mimetype, ContactsContract.CommonDataKinds.Website.ContentItemType);
                     contentRow.Put(ContactsContract.Data.InterfaceConsts.Data1, web);
@@ -232,13 +240,20 @@ namespace Ixtania.XForms.Droid.Platform
             // The query runs on the phone data table, so a contact without phone numbers never
             // matches, even by name.
             var cursor = thisActivity.ContentResolver.Query(ContactsContract.CommonDataKinds.Phone.ContentUri, null, queryFilter, filterArgs.ToArray(), null);
-            if (cursor.MoveToFirst())
+            try
             {
-                return ReadContact(cursor);
+                if (cursor.MoveToFirst())
+                {
+                    return ReadContact(cursor);
+                }
+                else
+                {
+                    return null;
+                }
             }
-            else
+            finally
             {
-                return null;
+                cursor.Close();
             }
         }
 
@@ -342,7 +357,12 @@ namespace Ixtania.XForms.Droid.Platform
                 return;
             });
             optionSelectedItem.Reset();
-            alert.Show();
+            // Dismissing the dialog with back or a tap outside it answers no.
+            alert.Show().CancelEvent += (senderCancel, args) =>
+            {
+                result = false;
+                optionSelectedItem.Set();
+            };
 
             await System.Threading.Tasks.Task.Run(() => optionSelectedItem.Wait());
 
@@ -401,6 +421,7 @@ namespace Ixtania.XForms.Droid.Platform
                     }
                     cursorPhones.Close();
                 }
+                cursor?.Close();
             }
             var trimmedPhone = "";
             if (!String.IsNullOrEmpty(telephone))

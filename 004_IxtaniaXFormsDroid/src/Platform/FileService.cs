@@ -46,7 +46,9 @@ namespace Ixtania.XForms.Droid.Platform
                 var fileAddress = new Java.IO.File(Forms.Context.GetDir(directoryName, FileCreationMode.Private), fileName);
                 // The file length is cast to int, so the file has to fit in a single byte array.
                 var bFile = new byte[(int)fileAddress.Length()];
-                await new FileInputStream(fileAddress).ReadAsync(bFile);
+                var input = new FileInputStream(fileAddress);
+                await input.ReadAsync(bFile);
+                input.Close();
                 return new MemoryStream(bFile);
             }
             catch (Java.IO.FileNotFoundException)

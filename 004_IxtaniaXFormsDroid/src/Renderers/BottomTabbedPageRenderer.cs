@@ -45,13 +45,13 @@ namespace Ixtania.XForms.Droid.Renderers
             {
                 TabLayout.Tab tab = tabs.GetTabAt(i);
                 LinearLayout customTab = (LinearLayout)inflater.Inflate(Resource.Layout.BottomNavigationTab, null);
-                // Density is cut to a whole number before scaling, so 2.75 becomes 2 and the
-                // single-tab padding is 100 px on each side.
-                var pixels = (int)App.Density;
+                // The single-tab padding is 50 units scaled by the density, so 2.75 gives 137 px
+                // on each side.
+                var pixels = (int)(50 * App.Density);
 
                 if (tabs.TabCount == 1)
                 {
-                    customTab.SetPadding(50 * pixels, 0, 50 * pixels, 0);
+                    customTab.SetPadding(pixels, 0, pixels, 0);
                 }
 
                 customTab.SetGravity(GravityFlags.CenterHorizontal);

@@ -37,7 +37,7 @@ namespace Ixtania.XForms.Droid.Renderers
         {
             if (Control != null)
             {
-                ((Switch)Element).IsToggled = Control.Checked;
+                ((Xamarin.Forms.Switch)Element).IsToggled = Control.Checked;
             }
         }
 

@@ -19,7 +19,8 @@ namespace Ixtania.XForms.Droid.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
         {
             base.OnElementChanged(e);
-            if (Control == null) return;
+            // Nothing to set up while the element is being detached.
+            if (Control == null || e.NewElement == null) return;
 
             var nativeEditText = this.Control;
 

@@ -14,7 +14,7 @@ using AndroidColor = Android.Graphics.Color;
 namespace Ixtania.XForms.Droid.Renderers
 {
     /// <summary>
-    /// Every change is undone by putting back the text the editor had when it was first attached.
+    /// Every change is undone by putting back the text the editor had when it was attached.
     /// </summary>
     public class ExtendedEditorRenderer : EditorRenderer
     {
@@ -28,11 +28,12 @@ namespace Ixtania.XForms.Droid.Renderers
             if (Control == null) return;
 
             EditText nativeEditText = this.Control;
+            // Each element attached brings its own text to keep.
+            _initialText = e.NewElement?.Text;
 
             // Setup runs only on the first attach, so the handler is added once.
             if (e.OldElement == null)
             {
-                _initialText = e.NewElement.Text;
                 nativeEditText.SetSelectAllOnFocus(true);
                 nativeEditText.ShowSoftInputOnFocus = false;
                 nativeEditText.TextChanged += TextChangedEventHandler;

@@ -13,13 +13,12 @@ namespace Ixtania.XForms.Droid.Renderers
         {
             base.OnElementChanged(e);
 
-            // Subscribes only on the first attach. Later element swaps keep the existing
-            // subscription.
-            if (e.OldElement != null || Element == null)
-                return;
-
+            // A swapped element hands its subscription on to the new one.
             if (e.OldElement != null)
                 e.OldElement.PropertyChanged -= OnElementPropertyChanged;
+
+            if (Element == null)
+                return;
 
             e.NewElement.PropertyChanged += OnElementPropertyChanged;
         }

@@ -16,16 +16,16 @@ namespace Ixtania.XForms.Droid.Renderers
         {
             base.OnElementChanged(e);
 
-            // Only the first element attached is wired up. Replacing or clearing the element
-            // returns here, before any handler is added.
-            if (e.OldElement != null || Element == null)
-            {
-                return;
-            }
-
+            // A replaced element is unhooked; a cleared one returns here, before any handler is
+            // added.
             if (e.OldElement != null)
             {
                 e.OldElement.PropertyChanged -= OnElementPropertyChanged;
+            }
+
+            if (Element == null)
+            {
+                return;
             }
 
             e.NewElement.PropertyChanged += OnElementPropertyChanged;

@@ -14,8 +14,8 @@ namespace Ixtania.XForms.Droid.Renderers
             base.OnElementChanged(e);
             if (Control != null)
             {
-                // Assigning replaces all paint flags, so any other flags set earlier are dropped.
-                Control.PaintFlags = PaintFlags.UnderlineText;
+                // The underline is added to the paint flags already set, such as anti-aliasing.
+                Control.PaintFlags |= PaintFlags.UnderlineText;
             }
         }
     }

@@ -173,7 +173,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             var axisConfig = chartBlock.YAxisConfig;
             
             // Axis top is the data maximum plus 20%, split into four steps: under 25 the step is
-            // 5, under 50 it is 10, otherwise a quarter of the top rounded by RoundNumberTo10.
+            // 5, under 50 it is 10, otherwise a quarter of the top rounded up by RoundNumberTo10.
             // E.g. max 100 gives top 120, step 30, and the axis ends at 30 * 4 * 1.05 = 126, 5%
             // above the fourth gridline. Points must not be empty, or Max throws.
             var maxValue = Math.Round(points.Select(x => x.Y).Max() * 1.2);
@@ -279,9 +279,8 @@ namespace Ixtania.XForms.Controls.InfoBlocks
         }
 
         /// <summary>
-        /// Rounds to the leading decimal place of the integer part, e.g. 30 gives (35 / 10) rounded
-        /// = 4 (to even) times 10 = 40, and 243 gives 2 * 100 = 200. Adding 5 before dividing only
-        /// pushes up values near a rounding boundary when the unit is 10.
+        /// Rounds up to the leading decimal place of the integer part, so the result is never
+        /// below the number: e.g. 30 gives 30, 31 gives 40, and 141 gives 2 * 100 = 200.
         /// </summary>
         public long RoundNumberTo10(double number)
         {
@@ -293,7 +292,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             for (int i = 1; i < length; i++)
                 builder += "0";
             var expand = Convert.ToInt64(builder);
-            var rounded = (long)Math.Round((number + 5) / expand) * expand;
+            var rounded = (long)Math.Ceiling(number / expand) * expand;
 
             return rounded;
         }

@@ -31,14 +31,17 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             // Spacing is zero so the caption sits directly on top of the entry.
             Layout.Spacing = 0;
 
-            Layout.Children.Add(new CustomEntry
+            var entry = new CustomEntry
             {
                 TextColor = Palette.GroupTitlesTextColor,
                 Text = editTextBlock.Text,
                 FontSize = 20,
                 FontAttributes = FontAttributes.Bold,
                 IsEnabled = editTextBlock.Editable,
-            });
+            };
+            // What the user types is kept in the block.
+            entry.TextChanged += (sender, e) => editTextBlock.Text = e.NewTextValue;
+            Layout.Children.Add(entry);
 
             // Name task container
             Content = Layout;

@@ -116,8 +116,8 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                     new ColumnDefinition{ Width = new GridLength(1, GridUnitType.Star)},                    
                 }};
 
-            // Both Text and Subtitle must be non-null, since Replace is called on them; the euro
-            // sign is removed from the displayed value.
+            // Text must be non-null, since Replace is called on it; the euro sign is removed from
+            // the displayed value and from the subtitle, which may be null.
             Label subtitleLabel = new Label { Text = info.Text.Replace("€", ""), FontSize = MainText_Size, TextColor = Color.Black, VerticalOptions = LayoutOptions.CenterAndExpand, VerticalTextAlignment = TextAlignment.Center,
                 HorizontalOptions = LayoutOptions.FillAndExpand, HorizontalTextAlignment = TextAlignment.End };
 
@@ -128,7 +128,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             generalInfo.Children.Add(subtitleLabel);
             generalInfo.Children.Add(iconImage);
 
-            Label infoLabel = new Label { Text = info.Subtitle.Replace("€", ""), TextColor = Color.White, FontSize = SubText_Size, VerticalOptions = LayoutOptions.CenterAndExpand,VerticalTextAlignment = TextAlignment.Center       
+            Label infoLabel = new Label { Text = info.Subtitle?.Replace("€", ""), TextColor = Color.White, FontSize = SubText_Size, VerticalOptions = LayoutOptions.CenterAndExpand,VerticalTextAlignment = TextAlignment.Center       
                 , HorizontalOptions = LayoutOptions.FillAndExpand, HorizontalTextAlignment = TextAlignment.End };
 
             ContentView infoCV = new ContentView { Content = infoLabel, Padding = new Thickness(5, 0), BackgroundColor = Palette.DarkGray

@@ -173,21 +173,21 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 				popupElements2.Add((IconFinancialSubtitleControl)elem);
 			}
 
-				// Each value keeps only its first five characters before it is parsed, so the
-				// string must be longer than five characters or Remove throws. A matching entry
+				// Each value keeps only its first five characters before it is parsed; a shorter
+				// one is padded with blanks, which the parse skips. A matching entry
 				// must also exist for each posicion (ACTIVO 0 and 1, PASIVO 0 to 2, one
 				// FONDO_MAN), or the lookup dereferences null.
-				var leftTopGraph = popupElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "0").Info.dato_grafico.valor.Remove(5);
+				var leftTopGraph = popupElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "0").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var rightTopGraph = popupElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "1").Info.dato_grafico.valor.Remove(5);
+				var rightTopGraph = popupElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "1").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var middleBottomGraphText = middleBottomGraph.Info.dato_grafico.valor.Remove(5);
+				var middleBottomGraphText = middleBottomGraph.Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var leftBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "0").Info.dato_grafico.valor.Remove(5);
+				var leftBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "0").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var rightBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "1").Info.dato_grafico.valor.Remove(5);
+				var rightBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "1").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var farRightBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "2").Info.dato_grafico.valor.Remove(5);
+				var farRightBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "2").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
 				// The parse uses the current culture, so the decimal separator in valor must match
 				// the device culture.

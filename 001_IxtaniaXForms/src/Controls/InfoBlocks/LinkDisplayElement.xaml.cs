@@ -120,15 +120,18 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             // dropped instead of being queued.
             if (SemaforIn.Wait(0))
             {
-                // If Redirect throws, Release is never reached and the semaphore stays taken.
-                // After that, all later taps on any element are ignored.
-                await Redirect();
-                SemaforIn.Release();
+                try
+                {
+                    await Redirect();
+                }
+                finally
+                {
+                    // Released and unmarked even when Redirect throws, and only by the tap that
+                    // ran the redirect, so a dropped tap leaves the running one busy.
+                    SemaforIn.Release();
+                    currentActivePageModel.IsBusy = false;
+                }
             }
-
-			// Busy is cleared even when the tap was dropped. This can clear a busy state that the
-			// running redirect set on the same page model.
-			currentActivePageModel.IsBusy = false;
 		}
 
         public async Task Redirect()

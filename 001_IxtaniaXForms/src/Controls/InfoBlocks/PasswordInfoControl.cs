@@ -35,6 +35,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                 Placeholder = "Contraseña actual",
                 FontSize = 20,
                 FontAttributes = FontAttributes.Bold,
+                IsPassword = true,
                 IsEnabled = passwordInfo.Enabled
             };
             newPassword = new CustomEntry
@@ -42,14 +43,14 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                 TextColor = Palette.GroupTitlesTextColor,
                 Placeholder = "Nueva contraseña (mínimo 8 caracteres)",
                 FontSize = 20,
-                FontAttributes = FontAttributes.Bold
+                FontAttributes = FontAttributes.Bold,
+                IsPassword = true
             }; 
             showPasswordSwitch = new Switch();
             // One switch drives both fields: on shows the text of both, off masks both.
             showPasswordSwitch.Toggled += (sender, e) =>
             {
-                // IsPassword is only set here, so both fields show plain text until the switch is
-                // first toggled.
+                // Both fields start masked, matching the switch's initial off state.
                 currentPassword.IsPassword = newPassword.IsPassword = !e.Value;
             };
             var swichLayoutLabel = new Label

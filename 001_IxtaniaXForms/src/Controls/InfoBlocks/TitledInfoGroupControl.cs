@@ -139,8 +139,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 
             // Items fill two columns left to right, wrapping to a new row after every second one.
             // rowCount uses integer division, so with an odd count the last item's row has no
-            // definition of its own; e.g. 5 items give 2 defined rows but use rows 0 to 2. The
-            // cols and rows collections built here are never assigned to multigrid.
+            // definition of its own; e.g. 5 items give 2 defined rows but use rows 0 to 2.
             var columnCount = (block.Cabecera.Valores.ParsedData.Count());
             var colCount = 2;
             var rowCount = columnCount / colCount;
@@ -167,7 +166,9 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             {
                 Padding = new Thickness(0, 20, 0, 0),
                 RowSpacing = 6,
-                HorizontalOptions = LayoutOptions.CenterAndExpand
+                HorizontalOptions = LayoutOptions.CenterAndExpand,
+                ColumnDefinitions = cols,
+                RowDefinitions = rows
             };
 
 

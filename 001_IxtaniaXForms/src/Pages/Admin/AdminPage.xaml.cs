@@ -118,7 +118,7 @@ namespace Ixtania.XForms.Pages.Admin
 						}
 					}
 				}
-			}catch(Exception){}
+			}catch(Exception exception){ this.DisplayOkDialog(TextResources.Global_Error, exception.Message); }
     }
 
 	  private async Task DrawReport()

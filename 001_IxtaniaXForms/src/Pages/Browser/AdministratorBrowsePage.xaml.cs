@@ -363,7 +363,7 @@ namespace Ixtania.XForms.Pages.Browser
 
 		private bool HasSearchResults()
 		{
-			return ViewModel.SearchResults.Count > 0;
+			return ViewModel.SearchResults != null && ViewModel.SearchResults.Count > 0;
 		}
 
 		private async void ProcessException(Exception exception)

@@ -31,9 +31,12 @@ namespace Ixtania.XForms.Pages.Browser
 
         protected override void OnBindingContextChanged()
         {
-            // The administrator tab is added only when the user is allowed to see it. It is added
-            // each time the binding context changes and is bound to the nested administrator view
-            // model.
+            // The administrator tab is added only when the user is allowed to see it. A new binding
+            // context replaces the tab with one bound to its nested administrator view model.
+            if (this.adminPage != null)
+            {
+                this.Children.Remove(this.adminPage);
+            }
             if (UserInfo.ShowAdmin)
             {
                 this.adminPage = new AdministratorBrowsePage()

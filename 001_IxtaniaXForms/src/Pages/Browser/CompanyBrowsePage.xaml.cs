@@ -10,6 +10,7 @@ using Ixtania.XForms.Utils;
 using Ixtania.XForms.ViewModels.Browser;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using xf.popups;
 using static Ixtania.XForms.Controls.SegmentedControl;
 using Easing = Xamarin.Forms.Easing;
 using FocusEventArgs = Xamarin.Forms.FocusEventArgs;
@@ -103,9 +104,7 @@ namespace Ixtania.XForms.Pages.Browser
             Results.List.ItemAppearing += OnResultsListItemAppearing;
             SizeChanged += OnPageSizeChanged;
             ProvincesPicker.SelectedIndexChanged += ProvincesPicker_SelectedIndexChanged;
-            // Subscribed through a lambda, so the matching -= in UnSubscribeEvents removes a
-            // different delegate and this handler stays attached.
-            customSearchBar.TextChanged += (s, e) => SearchBar_TextChanged(s, e);
+            customSearchBar.TextChanged += SearchBar_TextChanged;
             companyTypeFilter.ValueChanged += CompanyTypeFilter_ValueChanged;
         }
 
@@ -220,8 +219,10 @@ namespace Ixtania.XForms.Pages.Browser
             {
                 HideAndClearFilters();
             }
-            else
+            else if (!ViewModel.AreFiltersVisible)
             {
+                // Only the first character shows the filters; later keystrokes keep them as
+                // the user set them.
                 ShowFilters();
             }
         }
@@ -362,10 +363,9 @@ namespace Ixtania.XForms.Pages.Browser
             // the awaiting task waits for.
             Device.BeginInvokeOnMainThread(() =>
             {
-                // The negative top padding moves the layout up by the header height plus 10, for
-                // example -(120 + 10) = -130 for a 120-unit header; the same value is applied on
-                // every tick.
-                MainLayout.Animate("slideOut", value => { MainLayout.Padding = new Thickness(0, -(Header.Height * 1 + 10), 0, 0); },
+                // The negative top padding moves the layout up step by step to the header height
+                // plus 10, for example -(120 + 10) = -130 for a 120-unit header.
+                MainLayout.Animate("slideOut", value => { MainLayout.Padding = new Thickness(0, -(Header.Height + 10) * value, 0, 0); },
                     0, 1, App.AnimationRate, App.AnimationSpeed, Easing.SinOut, (d, b) => { finishedEvent.Set(); });
             });
 
@@ -383,9 +383,9 @@ namespace Ixtania.XForms.Pages.Browser
 
             Device.BeginInvokeOnMainThread(() =>
             {
-                // Multiplying by 0 gives a top padding of 0, so the layout returns to its resting
-                // position.
-                MainLayout.Animate("slideIn", value => { MainLayout.Padding = new Thickness(0, -Header.Height * 0, 0, 0); },
+                // The value runs down to 0, which gives a top padding of 0, so the layout returns to
+                // its resting position.
+                MainLayout.Animate("slideIn", value => { MainLayout.Padding = new Thickness(0, -(Header.Height + 10) * value, 0, 0); },
                     1, 0, App.AnimationRate, App.AnimationSpeed, Easing.SinOut, (d, b) => { finishedEvent.Set(); });
             });
             
@@ -427,13 +427,18 @@ namespace Ixtania.XForms.Pages.Browser
 
         private async void ProcessException(Exception exception)
         {
-            // Only an empty result list is handled, with a toast and an emptied result set; every
-            // other exception is silently swallowed.
+            // An empty result list shows a toast and an emptied result set. A request that could
+            // not be made is shown in a dialog with its message; other exceptions follow an error
+            // that the service call has already shown, and are dropped.
             if (exception is Data.Exceptions.ListEmptyException)
             {
                 DependencyService.Get<Data.Interfaces.Platform.IToast>().ToastForTextLongDuration(TextResources.CompanyBrowsePage_NoResultsMessage);
                 ViewModel.ClearSearchResults(false);
                 ViewModel.SetSearchResults(null, null);
+            }
+            else if (exception is System.Net.Http.HttpRequestException)
+            {
+                this.DisplayOkDialog(TextResources.Global_Error, exception.Message);
             }
         }
 

@@ -316,7 +316,7 @@ namespace Ixtania.XForms.Pages.Company
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception exception) { this.DisplayOkDialog(TextResources.Global_Error, exception.Message); }
             finally { IsBusy = false; }
         }
 

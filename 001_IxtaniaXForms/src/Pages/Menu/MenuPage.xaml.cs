@@ -53,11 +53,19 @@ namespace Ixtania.XForms.Pages.Menu
 			{
 				if (SemaforIn.Wait(0))
 				{
-					App myApp = App.Current;
+					try
+					{
+						App myApp = App.Current;
 
-					Ixtania.XForms.Data.Interfaces.User.Model.UserDataResult userData = await DependencyService.Get<IUserService>().GetUserData();
-					await myApp.GoToUserProfile(new UserViewModel(userData));
-					SemaforIn.Release();
+						Ixtania.XForms.Data.Interfaces.User.Model.UserDataResult userData = await DependencyService.Get<IUserService>().GetUserData();
+						await myApp.GoToUserProfile(new UserViewModel(userData));
+					}
+					finally
+					{
+						// Released even when fetching or opening the profile fails, so later taps
+						// still work.
+						SemaforIn.Release();
+					}
 				}
 			}
 			finally

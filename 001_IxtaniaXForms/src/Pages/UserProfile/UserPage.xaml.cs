@@ -7,6 +7,7 @@ using Ixtania.XForms.UserProfile;
 using Ixtania.XForms.ViewModels.UserProfile;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using xf.popups;
 
 
 namespace Ixtania.XForms.Pages.UserProfile{
@@ -59,6 +60,11 @@ namespace Ixtania.XForms.Pages.UserProfile{
                 }
 
                 #endregion                    
+            }
+            catch (System.Net.Http.HttpRequestException exception)
+            {
+                // The data could not be sent; the service's own refusals come as toasts.
+                this.DisplayOkDialog(TextResources.Global_Error, exception.Message);
             }
             catch (Exception)
             {
@@ -113,13 +119,14 @@ namespace Ixtania.XForms.Pages.UserProfile{
             bool valid = false;
             string currentEmail = Statics.UserInfo.SessionData.COD_USUARIO;
 
-            // The session COD_USUARIO is checked first; when it matches the pattern the result is
-            // true whatever ViewModel.Email holds.
-            if (currentEmail != null && new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(currentEmail).Success){
+            // When the session COD_USUARIO matches the pattern, the e-mail typed in the form must
+            // match it too.
+            if (currentEmail != null && new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(currentEmail).Success
+                && ViewModel.Email != null && new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(ViewModel.Email).Success){
                     valid = true;
             }
 
-            // ViewModel.Email is checked only when the session value exists but fails the pattern.
+            // When the session value exists but fails the pattern, ViewModel.Email alone decides.
             // A null session value always gives false.
             if (currentEmail != null && !(new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(currentEmail).Success) && ViewModel.Email != null && new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(ViewModel.Email).Success){
                 valid = true;

@@ -28,6 +28,7 @@ namespace Ixtania.XForms.ViewModels.Browser
         protected static readonly IAdministratorBrowseService AdministratorBrowseService = DependencyService.Get<IAdministratorBrowseService>();
         protected static readonly IAdminService sAdminService = DependencyService.Get<IAdminService>();
         private static SemaphoreSlim SemaforIn = new SemaphoreSlim(1);
+        private readonly SemaphoreSlim searchSemaphore = new SemaphoreSlim(1);
 
         private string mEffectiveSearchTerm;
         private string lastSearchTerm;
@@ -59,8 +60,8 @@ namespace Ixtania.XForms.ViewModels.Browser
         public async Task SearchAsync()
         {
             // A search already running on this instance makes a new call return at once without
-            // searching.
-            if (System.Threading.Monitor.TryEnter(this))
+            // searching, whichever thread the new call comes from.
+            if (searchSemaphore.Wait(0))
             {
                 IsBusy = true;
 
@@ -86,9 +87,8 @@ namespace Ixtania.XForms.ViewModels.Browser
                 finally
                 {
                     IsBusy = false;
-                    // Monitor is released after an await, possibly on another thread; it relies on
-                    // the continuation resuming on the thread that took it.
-                    System.Threading.Monitor.Exit(this);
+                    // Released after an await, on whichever thread the search resumed.
+                    searchSemaphore.Release();
                 }
             }
         }

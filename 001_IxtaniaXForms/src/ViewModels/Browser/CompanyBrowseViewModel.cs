@@ -42,6 +42,7 @@ namespace Ixtania.XForms.ViewModels.Browser
         /// a time across the app.
         /// </summary>
         private static SemaphoreSlim SemaforIn = new SemaphoreSlim(1);
+        private readonly SemaphoreSlim searchSemaphore = new SemaphoreSlim(1);
         private static readonly ICompanyBrowseService sCompanyBrowseService = DependencyService.Get<ICompanyBrowseService>();
         private static readonly ICompanyDetailService sCompanyDetailService = DependencyService.Get<ICompanyDetailService>();
 
@@ -59,13 +60,13 @@ namespace Ixtania.XForms.ViewModels.Browser
         public ObservableCollection<string> SearchHistory { get { return searchHistoryManager.History; } }
 
         /// <summary>
-        /// Runs the first page of a search. If a search is already running on this instance,
-        /// Monitor.TryEnter fails and the call returns without doing anything.
+        /// Runs the first page of a search. If a search is already running on this instance, the
+        /// call returns without doing anything.
         /// </summary>
         public async Task SearchAsync()
         {
 
-            if (System.Threading.Monitor.TryEnter(this))
+            if (searchSemaphore.Wait(0))
             {
                 IsBusy = true;
                 try
@@ -97,18 +98,18 @@ namespace Ixtania.XForms.ViewModels.Browser
                     IsBusy = false;
                     // The lock is released in finally, so a failed call does not block every later
                     // search.
-                    System.Threading.Monitor.Exit(this);
+                    searchSemaphore.Release();
                 }
             }
         }
 
         /// <summary>
-        /// Each row gets the current SearchTerm so it can highlight the match. Rows built during
-        /// LoadMoreAsync use SearchTerm as it is now, not lastSearchTerm.
+        /// Each row gets the searched term so it can highlight the match. Rows built during
+        /// LoadMoreAsync use lastSearchTerm too, even if the user has edited SearchTerm since.
         /// </summary>
         private IEnumerable<CompanyBrowserResultViewModel> ConvertWebServiceResultsToViewModel(CompanyBrowseResult results)
         {
-            return results.Dato_Listado.Empresas.Select(x => new CompanyBrowserResultViewModel(x, SearchTerm));
+            return results.Dato_Listado.Empresas.Select(x => new CompanyBrowserResultViewModel(x, lastSearchTerm));
         }
 
         /// <summary>
@@ -124,25 +125,33 @@ namespace Ixtania.XForms.ViewModels.Browser
                 {
                     if (SemaforIn.Wait(0))
                     {
-                        var data = new RedirectData("TO_FICHA_EMP", selectedItem.CIF, selectedItem.Name);
-                        var page = await CompanyDetailPageBuilder.Build(sCompanyDetailService, data);
-                        if (page != null) {
-                            await App.Current.Navigation.PushAsync(page);
+                        try
+                        {
+                            var data = new RedirectData("TO_FICHA_EMP", selectedItem.CIF, selectedItem.Name);
+                            var page = await CompanyDetailPageBuilder.Build(sCompanyDetailService, data);
+                            if (page != null) {
+                                await App.Current.Navigation.PushAsync(page);
+                            }
                         }
-
+                        finally
+                        {
+                            // Released only by the call that took it.
+                            SemaforIn.Release();
+                        }
                     }
 
 
+                }
+                catch(System.Net.Http.HttpRequestException exception)
+                {
+                    // The card could not be asked for; the service's own errors come as toasts.
+                    App.Current.DisplayPopUp(exception.Message);
                 }
                 catch(Exception)
                 {
                 }
                 finally
                 {
-
-                    // Release runs even when Wait(0) returned false, so the count can climb above
-                    // one.
-                    SemaforIn.Release();
                     IsBusy = false;
                 }
             }
@@ -239,9 +248,9 @@ namespace Ixtania.XForms.ViewModels.Browser
 
         private bool NeedToResetFilters(string searchTerm)
         {
-            // Throws if searchTerm is null. On the first search lastSearchTerm is null, so Equals
-            // returns false and any active filter is cleared.
-            return !searchTerm.Equals(lastSearchTerm) && (SelectedProvince != null || SelectedCompanyType != null);
+            // On the first search lastSearchTerm is null, so a typed term differs from it and any
+            // active filter is cleared.
+            return !string.Equals(searchTerm, lastSearchTerm) && (SelectedProvince != null || SelectedCompanyType != null);
         }
 
         private string selectedCompanyType;
@@ -398,13 +407,13 @@ namespace Ixtania.XForms.ViewModels.Browser
             {
                 List<string> tokens = matchString.ToString().ToUpperInvariant().Split(' ').ToList();
 
-                List<string> useri = inputString.ToString().ToUpperInvariant().Split(' ').ToList();
+                List<string> useri = inputString.ToString().Split(' ').ToList();
 
                 FormattedString formattedString = new FormattedString();
 
                 foreach (var Palabra in useri)
                 {
-                    if (tokens.Any(x => x == Palabra))
+                    if (tokens.Any(x => x == Palabra.ToUpperInvariant()))
                     {
                         formattedString.Spans.Add(CreateMatchedSpan(Palabra));
                         formattedString.Spans.Add(CreateUnmatchedSpan(" "));

@@ -14,9 +14,9 @@ namespace Ixtania.XForms.ViewModels.Company
         {
             var result = new CompanyViewModel(companyItem);
             result.Report_Info = company.Report_Info;
-            // This runs before the null check below, so a null company throws here. An empty
-            // Facturacion list also throws, because FirstOrDefault gives null.
-            result.Title_Name = company.Facturacion.FirstOrDefault().Nombre;
+            // This runs before the null check below, so a null company throws here. A missing or
+            // empty Facturacion list leaves the title empty.
+            result.Title_Name = company.Facturacion?.FirstOrDefault()?.Nombre;
 
             // Control is only checked for null here; whether it is OK was already decided by the
             // caller.
@@ -42,12 +42,11 @@ namespace Ixtania.XForms.ViewModels.Company
         {
             var result = new CompanyReportViewModel();
 
-			// These lines read company before the null check below, so a null result throws here
-			// rather than giving an empty model.
-			result.RAI_Info = company.RAI_Info;
-			result.EBE_Info = company.EBE_Info;
-			result.ICIRED_Info = company.ICIRED_Info;
-			result.RIJ_Info = company.RIJ_Info;
+			// A null result gives an empty model.
+			result.RAI_Info = company?.RAI_Info;
+			result.EBE_Info = company?.EBE_Info;
+			result.ICIRED_Info = company?.ICIRED_Info;
+			result.RIJ_Info = company?.RIJ_Info;
 
 			if (company != null && company.Control != null && company.Etiqueta != null)
 			{

@@ -50,7 +50,8 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
 
             /// <summary>
             /// A group of type "escala" that also has an Escala list becomes a scale control. Any
-            /// other group gets plain data blocks appended after its layout and subgroups.
+            /// other group gets plain data blocks appended after its layout and subgroups, once: a
+            /// group built with its layout already holds them.
             /// </summary>
             public InfoGroup Build(ValueGroup group)
             {
@@ -60,7 +61,7 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
                 {
                     BuildScaleControl(infoGroup, group);
                 }
-                else
+                else if (infoGroup.GetType() == typeof(TitledInfoGroup))
                 {
                     AppendSimpleDataBlocks(infoGroup, group);
                 }
@@ -130,9 +131,9 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
                 }
                 catch (UnrecognizedLayoutException)
                 {
-                    // The depth is lowered temporarily so the fallback group and its recursive
-                    // children take the level of the group that failed. It is raised again
-                    // afterwards so the decrement below still balances.
+                    // The layout build that threw had already raised the depth; lowering it here
+                    // undoes that, so the fallback group and its recursive children take this
+                    // group's level and the decrement below balances.
                     deepLevel--;
                     infoGroup = BuildGroupWithoutLayout(group);
 
@@ -142,7 +143,6 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
                         // subgroup also gets its scale or simple data blocks.
                         infoGroup.InfoElements.Add(Build(subGroup));
                     }
-                    deepLevel++;
                 }
                 deepLevel--;
 
@@ -494,7 +494,7 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
                         {
                             Name = value.Literal,
                             Text = value.Valor,
-                            RedirectTo = LinkRecognizer.Recognize(value.Redireccion.LINT)
+                            RedirectTo = LinkRecognizer.Recognize(value.Redireccion?.LINT)
                            }
                     };
                 }

@@ -30,14 +30,14 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
         public string IconText { get; set; }
 
         /// <summary>
-        /// Exactly one entry should have Valor_Sector equal to Text. If none matches,
-        /// FirstOrDefault returns null and the next line throws.
+        /// Exactly one entry should have Valor_Sector equal to Text. If none matches, the icon is
+        /// gray and has no text.
         /// </summary>
         public void SetIcon(IList<ScaleValue> Escala)
         {
             var scaleValue = Escala.Where(x => x.Valor_Sector == this.Text).FirstOrDefault();
-            IconColor = GetScaleColor(scaleValue.Rango);
-            IconText = scaleValue.Valor;
+            IconColor = GetScaleColor(scaleValue?.Rango);
+            IconText = scaleValue?.Valor;
         }
 
         /// <summary>

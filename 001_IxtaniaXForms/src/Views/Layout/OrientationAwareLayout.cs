@@ -107,9 +107,9 @@ namespace Ixtania.XForms.Views.Layout
             switch (Xamarin.Forms.Device.Idiom)
             {
                 case TargetIdiom.Phone:
-                case TargetIdiom.Tablet:
                     phone = true;
                     break;
+                case TargetIdiom.Tablet:
                 case TargetIdiom.Desktop:
                 case TargetIdiom.TV:
                     phone = false;
@@ -155,9 +155,9 @@ namespace Ixtania.XForms.Views.Layout
             switch (Xamarin.Forms.Device.Idiom)
             {
                 case TargetIdiom.Phone:
-                case TargetIdiom.Tablet:
                     phone = true;
                     break;
+                case TargetIdiom.Tablet:
                 case TargetIdiom.Desktop:
                 case TargetIdiom.TV:
                     phone = false;

@@ -23,11 +23,11 @@ namespace Ixtania.XForms.Data.Interfaces.Company.Model
 		public const string REPORT_FIX_NAME = "informe";
 		/// <summary>
 		/// Picks the first entry whose product is "informe" in any letter case and whose Disponible
-		/// is "1"; buydata must not be null.
+		/// is "1"; a null buydata gives no report.
 		/// </summary>
 		public CompanyReportInfo(List<BuyData> buydata)
 		{
-			ReportBlock = buydata.Where (x => x.Producto.ToLower() == REPORT_FIX_NAME && x.Disponible == "1").FirstOrDefault ();
+			ReportBlock = buydata?.Where (x => x.Producto.ToLower() == REPORT_FIX_NAME && x.Disponible == "1").FirstOrDefault ();
 		}
 		public BuyData ReportBlock { get; set; }
 
