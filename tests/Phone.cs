@@ -357,6 +357,17 @@ namespace Ixtania.Tests
         }
 
         /// <summary>
+        /// The phone loses the web service: its address points at a closed port. Returns the address
+        /// it had.
+        /// </summary>
+        public string LoseTheService()
+        {
+            var service = Environment.GetEnvironmentVariable("IXTANIA_BASE_URL");
+            Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", "http://127.0.0.1:9/app-movil/");
+            return service;
+        }
+
+        /// <summary>
         /// Waits for the error dialog and closes it with its button.
         /// </summary>
         public void CloseErrorDialog()

@@ -110,7 +110,7 @@ namespace Ixtania.Tests.Jobs
                 user.Tap(user.Find<LinkDisplayElement>(x => x.FindByName<Label>("personName").Text == "GARCIA LOPEZ, JUAN", "the administrator again"));
                 user.Until(() => user.Page is AdminPage && user.Page != report, "the card again");
                 user.Settle();
-                System.Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", "http://127.0.0.1:9/app-movil/");
+                user.LoseTheService();
                 user.TapTab("ReportId");
                 user.CloseErrorDialog();
             });

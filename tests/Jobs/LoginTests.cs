@@ -1,4 +1,3 @@
-using System;
 using Ixtania.XForms.Data.Interfaces.Platform;
 using Ixtania.XForms.Data.Interfaces.User.Model;
 using Ixtania.XForms.Pages.Browser;
@@ -114,7 +113,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.Start();
-                Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", "http://127.0.0.1:9/app-movil/");
+                user.LoseTheService();
                 user.Tap("LoginFBButton");
                 user.Type("userNameEntry", "ana@example.com");
                 user.Type("passwordEntry", "Clave123");

@@ -125,8 +125,7 @@ namespace Ixtania.Tests.Jobs
             phone.Run(async user =>
             {
                 user.LogIn("ana@example.com");
-                var service = System.Environment.GetEnvironmentVariable("IXTANIA_BASE_URL");
-                System.Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", "http://127.0.0.1:9/app-movil/");
+                var service = user.LoseTheService();
                 user.Search("ventures");
                 user.CloseErrorDialog();
 
@@ -138,7 +137,7 @@ namespace Ixtania.Tests.Jobs
                 user.Tap("Perfil");
                 user.Until(() => user.Page != browser && user.Page is Ixtania.XForms.Pages.UserProfile.UserPage, "the profile");
 
-                System.Environment.SetEnvironmentVariable("IXTANIA_BASE_URL", "http://127.0.0.1:9/app-movil/");
+                user.LoseTheService();
                 user.Tap("BtnSave");
                 user.CloseErrorDialog();
             });

@@ -119,10 +119,8 @@ namespace Ixtania.XForms.Pages.UserProfile{
             bool valid = false;
             string currentEmail = Statics.UserInfo.SessionData.COD_USUARIO;
 
-            // When the session COD_USUARIO matches the pattern, the e-mail typed in the form must
-            // match it too.
-            if (currentEmail != null && new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(currentEmail).Success
-                && ViewModel.Email != null && new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(ViewModel.Email).Success){
+            // With a session, the e-mail typed in the form must match the pattern.
+            if (currentEmail != null && ViewModel.Email != null && new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(ViewModel.Email).Success){
                     valid = true;
             }
 
