@@ -3,7 +3,7 @@ namespace Ixtania.XForms.Data.Interfaces.GenericValueStructure
 	#region FinancialEnum
 
 	/// <summary>
-	/// Ixtaniation about a financial tab group
+	/// Information about a financial tab group
 	/// </summary>
 	public enum FinancialEnum
 	{

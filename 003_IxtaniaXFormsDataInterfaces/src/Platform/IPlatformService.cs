@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 namespace Ixtania.XForms.Data.Interfaces.Platform
 {
     /// <summary>
-    /// IPlatformSpecificService simply ensures that whatever adapter we have on a specific platform
+    /// IPlatformService simply ensures that whatever adapter we have on a specific platform
     /// provides the required specification. 
     /// </summary>
     public interface IPlatformService

@@ -34,7 +34,7 @@ namespace Ixtania.XForms.Data.Interfaces.Session
         void SetSession(LoginResult session);
 
         /// <summary>
-        /// Sets the session ixtaniation in session using the Register Result from RegisterService
+        /// Sets the session information in session using the Register Result from RegisterService
         /// </summary>
         /// <param name="session"></param>
         void SetSession(Register.Model.RegisterResult session);
