@@ -10,7 +10,7 @@ namespace Ixtania.XForms.Data
 		/// </summary>
 		public class HttpClientFactory: IHttpClientFactory
 		{
-				private class myHch : HttpClientHandler
+				private class WebServiceHttpClientHandler : HttpClientHandler
 				{
 					protected override Task<HttpResponseMessage> SendAsync (HttpRequestMessage request, System.Threading.CancellationToken cancellationToken)
 					{
@@ -32,7 +32,7 @@ namespace Ixtania.XForms.Data
 				public HttpClient Default()
 				{
 						if (httpClient == null) {
-								httpClient = new HttpClient(new myHch() {
+								httpClient = new HttpClient(new WebServiceHttpClientHandler() {
 										AllowAutoRedirect = false
 								});
 

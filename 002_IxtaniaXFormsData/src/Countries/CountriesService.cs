@@ -27,7 +27,7 @@ namespace Ixtania.XForms.Data.Countries
 
 				public async Task<IList<Country>> GetAllAsync ()
 				{
-						var result = preferencesService.GetKey<CountriesStorage> ("Countrie");
+						var result = preferencesService.GetKey<CountriesStorage> (PreferencesKeys.COUNTRIES_KEY);
 
 						if (result == null) {
 								try {
@@ -47,9 +47,9 @@ namespace Ixtania.XForms.Data.Countries
 
 				}
 
-				void StoreInPreferences (CountriesStorage provincesInfo)
+				void StoreInPreferences (CountriesStorage countriesInfo)
 				{
-						preferencesService.SetKey ("Countrie", provincesInfo);
+						preferencesService.SetKey (PreferencesKeys.COUNTRIES_KEY, countriesInfo);
 				}
 
 				async Task<CountriesStorage> RetrieveInfoFromWebservice ()

@@ -10,7 +10,7 @@ namespace Ixtania.XForms.Data.DemandResearch {
   /// </summary>
   public class DemandResearchService : BaseService, IDemandResearchService {
 
-    private const string VIGILANCIA_URI = "informe/solicita-investigado";
+    private const string DEMAND_RESEARCH_URI = "informe/solicita-investigado";
 
     public async Task<DemandResearchResult> DemandResearchAsync(DemandResearchRequestModel model) {
 
@@ -23,7 +23,7 @@ namespace Ixtania.XForms.Data.DemandResearch {
       parameters.Add("p", model.Request);
       parameters.Add("t", model.Company_Phone);
 
-      return await GetAsync<DemandResearchResult>(VIGILANCIA_URI, parameters);
+      return await GetAsync<DemandResearchResult>(DEMAND_RESEARCH_URI, parameters);
     }
   }
 }

@@ -28,7 +28,7 @@ namespace Ixtania.XForms.Data.Provinces
 
 				public async Task<IList<Province>> GetAllAsync ()
 				{
-						var result = preferencesService.GetKey<ProvincesStorage> ("Provinces");
+						var result = preferencesService.GetKey<ProvincesStorage> (PreferencesKeys.PROVINCES_KEY);
 
 						if (result == null) {
 								try {
@@ -48,7 +48,7 @@ namespace Ixtania.XForms.Data.Provinces
 
 				void StoreInPreferences (ProvincesStorage provincesInfo)
 				{
-						preferencesService.SetKey ("Provinces", provincesInfo);
+						preferencesService.SetKey (PreferencesKeys.PROVINCES_KEY, provincesInfo);
 				}
 
 				async Task<ProvincesStorage> RetrieveInfoFromWebservice ()

@@ -112,7 +112,7 @@ namespace Ixtania.XForms.Data.User
 			if (sSessionService.Session != null) {
 
 				parameters.Add ("u", sSessionService.SessionData.COD_USUARIO.ToString ());
-				parameters.Add ("s", sSessionService.Session.ToString ());
+				parameters.Add ("s", sSessionService.Session);
 				parameters.Add ("n", (userData.Nombre == null) ? string.Empty : userData.Nombre);
 				parameters.Add ("t", (userData.Telefono == null) ? string.Empty : userData.Telefono);
 				parameters.Add ("e", (userData.Email == null) ? string.Empty : userData.Email);
@@ -120,10 +120,10 @@ namespace Ixtania.XForms.Data.User
 
 			}
 
-			UserSaveDataResult perFileSavedResult = await GetAsync<UserSaveDataResult> (USER_MODIFY_URI, parameters);
+			UserSaveDataResult profileSavedResult = await GetAsync<UserSaveDataResult> (USER_MODIFY_URI, parameters);
 
 
-			return perFileSavedResult.Control;
+			return profileSavedResult.Control;
 		}
 
 		#region Private constants
