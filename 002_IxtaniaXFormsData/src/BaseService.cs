@@ -91,8 +91,8 @@ namespace Ixtania.XForms.Data
 								await sSessionService.LoginSessionAsync ();
 
 								parameters = parameters ?? new Dictionary<string, string> ();
-								parameters.Remove ("s");
-								parameters.Add ("s", sSessionService.Session.ToString ());
+								parameters.Remove (SESSION_PARAMETER_NAME);
+								parameters.Add (SESSION_PARAMETER_NAME, sSessionService.Session.ToString ());
 								url = PrepareUrl (urlPattern, parameters);
 								response = await httpClient.GetAsync (url);
 
@@ -141,9 +141,6 @@ namespace Ixtania.XForms.Data
 								RaiseSessionErrorEvent ();
 						}
 
-						// Acceso al serialización del servitio
-						string json = await response.Content.ReadAsStringAsync ();
-
 						return await GetResult<LoginResult> (response);
 				}
 
@@ -163,11 +160,6 @@ namespace Ixtania.XForms.Data
 
 						HttpResponseMessage response = await httpClient.DeleteAsync (url);
 						await sWSExceptionFactory.CheckExceptionAndThrow (response);
-
-
-						// Acceso al serialización del servitio
-						string json = await response.Content.ReadAsStringAsync ();
-
 
 						// Get result
 						return await GetResult<TResult> (response);
@@ -189,11 +181,6 @@ namespace Ixtania.XForms.Data
 						HttpResponseMessage response = await httpClient.PostAsync (url, paramContent);
 						await sWSExceptionFactory.CheckExceptionAndThrow (response);
 
-
-						// Acceso al serialización del servitio
-						string json = await response.Content.ReadAsStringAsync ();
-
-
 						// Get result
 						return await GetResult<TResult> (response);
 				}
@@ -206,11 +193,6 @@ namespace Ixtania.XForms.Data
 						FormUrlEncodedContent paramContent = new FormUrlEncodedContent (parameters);
 						HttpResponseMessage response = await httpClient.PutAsync (url, paramContent);
 						await sWSExceptionFactory.CheckExceptionAndThrow (response);
-
-
-						// Acceso al serialización del servitio
-						string json = await response.Content.ReadAsStringAsync ();
-
 
 						// Get result
 						return await GetResult<TResult> (response);

@@ -128,7 +128,7 @@ namespace Ixtania.XForms.Data.Analytics {
           mAnalyticsService.TrackScreenView("usuario/welcome");
           break;
         default:
-          mAnalyticsService.TrackScreenView($"{screen.ToString()}");
+          mAnalyticsService.TrackScreenView(screen.ToString());
           break;
       }
     }
