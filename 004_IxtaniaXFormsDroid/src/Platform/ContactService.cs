@@ -33,8 +33,8 @@ namespace Ixtania.XForms.Droid.Platform
 
             FillIntentWithPhones(info, intent);
             FillIntentWithFaxes(info, intent);
-            FillIntentWithAdresses(info, intent);
-            FillIntentWitnEmails(info, intent);
+            FillIntentWithAddresses(info, intent);
+            FillIntentWithEmails(info, intent);
             FillIntentWithWebsites(info, intent);
 
             // Create, update and pick all use request code 100, so the code alone does not tell
@@ -52,7 +52,6 @@ namespace Ixtania.XForms.Droid.Platform
             // Id must be a numeric raw contact id string, as ReadContact produces. Any other value
             // makes long.Parse throw a FormatException.
             long contactIdInt = long.Parse(addressBookContact.Id);
-            var contactUri = ContentUris.WithAppendedId(ContactsContract.Contacts.ContentUri, contactIdInt);
             // The edit screen is opened by lookup URI. That needs the lookup key, which
             // GetLookupKeyFor reads from the provider.
             var lookUp = Android.Provider.ContactsContract.Contacts.GetLookupUri(contactIdInt, GetLookupKeyFor(contactIdInt));
@@ -60,12 +59,12 @@ namespace Ixtania.XForms.Droid.Platform
 
             FillIntentWithPhones(addressBookContact, intent, updatedContact);
             FillIntentWithFaxes(addressBookContact, intent, updatedContact);
-            FillIntentWithAdresses(addressBookContact, intent, updatedContact);
-            FillIntentWitnEmails(addressBookContact, intent, updatedContact);
+            FillIntentWithAddresses(addressBookContact, intent, updatedContact);
+            FillIntentWithEmails(addressBookContact, intent, updatedContact);
             FillIntentWithWebsites(addressBookContact, intent, updatedContact);
 
-            var insertContactIntent = 100;
-            thisActivity.StartActivityForResult(intent, insertContactIntent);
+            var editContactIntent = 100;
+            thisActivity.StartActivityForResult(intent, editContactIntent);
 
             return System.Threading.Tasks.Task.CompletedTask;
         }
@@ -98,10 +97,10 @@ namespace Ixtania.XForms.Droid.Platform
         /// </summary>
         private void FillIntentWithWebsites(Contact contact, Intent intent, Contact updatingThis = null)
         {
-            var wAddWebsies = GetValuesToAdd(contact, updatingThis, (x) => x.WebSites);
+            var addWebsites = GetValuesToAdd(contact, updatingThis, (x) => x.WebSites);
             // One list holds a row per website, so the extra carries all of them.
             var intentData = new System.Collections.Generic.List<ContentValues>();
-            foreach (var web in wAddWebsies)
+            foreach (var web in addWebsites)
             {
                 if (IsValidContactField(web))
                 {
@@ -114,7 +113,7 @@ namespace Ixtania.XForms.Droid.Platform
             }
         }
 
-        private void FillIntentWitnEmails(Contact contact, Intent intent, Contact updatingThis = null)
+        private void FillIntentWithEmails(Contact contact, Intent intent, Contact updatingThis = null)
         {
             var addEmails = GetValuesToAdd(contact, updatingThis, (x) => x.Emails);
             foreach (var email in addEmails)
@@ -126,10 +125,10 @@ namespace Ixtania.XForms.Droid.Platform
             }
         }
 
-        private void FillIntentWithAdresses(Contact contact, Intent intent, Contact updatingThis = null)
+        private void FillIntentWithAddresses(Contact contact, Intent intent, Contact updatingThis = null)
         {
-            var addAdresses = GetValuesToAdd(contact, updatingThis, (x) => x.Addresses);
-            foreach (var address in addAdresses)
+            var addAddresses = GetValuesToAdd(contact, updatingThis, (x) => x.Addresses);
+            foreach (var address in addAddresses)
             {
                 if (IsValidContactField(address))
                 {
@@ -312,8 +311,8 @@ namespace Ixtania.XForms.Droid.Platform
             while (cursorAddress.MoveToNext())
             {
                 // Data4 of a postal row is the street column, so city and postcode are not read.
-                var adress = cursorAddress.GetString(cursorAddress.GetColumnIndex(ContactsContract.Data.InterfaceConsts.Data4));
-                returnContact.Addresses.Add(adress);
+                var address = cursorAddress.GetString(cursorAddress.GetColumnIndex(ContactsContract.Data.InterfaceConsts.Data4));
+                returnContact.Addresses.Add(address);
             }
             cursorAddress.Close();
 
