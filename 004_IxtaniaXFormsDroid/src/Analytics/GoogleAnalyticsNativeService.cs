@@ -33,7 +33,7 @@ namespace Ixtania.XForms.Droid.Analytics
                 });
                 var uid = string.IsNullOrEmpty (userId) ? "" : userId ;
 				if (mGATracker != null) {
-					mGATracker.Set ("&uid", uid);
+					mGATracker.Set (USER_ID_VAR, uid);
 				}
 			}
 		}
@@ -48,7 +48,7 @@ namespace Ixtania.XForms.Droid.Analytics
 				}
 				if (mGATracker == null) {
 					mGATracker = mGA.NewTracker ("YOUR_GA_TRACKING_ID");
-					mGATracker.SetAppName ("Ixtania");
+					mGATracker.SetAppName (APP_NAME);
                     mGATracker.SetAppVersion(DependencyService.Get<IPlatformService>().AppVersion);
 				}
 			}

@@ -22,8 +22,6 @@ namespace Ixtania.XForms.Droid.Renderers
             // Nothing to set up while the element is being detached.
             if (Control == null || e.NewElement == null) return;
 
-            var nativeEditText = this.Control;
-
             Control.Gravity = Android.Views.GravityFlags.CenterVertical;
 
             // The element must be a CustomEntry, the type this renderer is exported for. The
@@ -38,9 +36,9 @@ namespace Ixtania.XForms.Droid.Renderers
                 entry.KeyButtonPressed.Invoke(sender, args);
             };
 
-            nativeEditText.SetBackgroundColor(Android.Graphics.Color.Transparent);
+            Control.SetBackgroundColor(Android.Graphics.Color.Transparent);
             // These are raw pixels and are not scaled by screen density.
-            nativeEditText.SetPadding(15, 5, 15, 5);
+            Control.SetPadding(15, 5, 15, 5);
         }
 
         /// <summary>

@@ -62,11 +62,9 @@ namespace Ixtania.XForms.Droid.Renderers
 
         private Android.Support.V7.Widget.Toolbar GetToolbar()
         {
-            int toolbarID = Resource.Id.toolbar;
-            var mainActivity = (MainActivity)Context;
             // Searches this renderer's view tree by id. Returns null if the view is missing or is
             // not a Toolbar.
-            return FindViewById(toolbarID) as Android.Support.V7.Widget.Toolbar;
+            return FindViewById(Resource.Id.toolbar) as Android.Support.V7.Widget.Toolbar;
         }
 
         protected override void OnLayout(bool changed, int l, int t, int r, int b)

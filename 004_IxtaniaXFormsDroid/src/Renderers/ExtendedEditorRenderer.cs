@@ -23,8 +23,6 @@ namespace Ixtania.XForms.Droid.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<Editor> e)
         {
             base.OnElementChanged(e);
-            ExtendedEditor xfEditor = (ExtendedEditor)this.Element;
-
             if (Control == null) return;
 
             EditText nativeEditText = this.Control;
