@@ -94,7 +94,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                 // Views are collected until the last icon arrives, and only then placed in the
                 // grid all at once. This comparison uses the icon count, so it assumes every
                 // element is an IconInfo.
-                if (views.Count(x => true) < numberOfIcons - 1)
+                if (views.Count < numberOfIcons - 1)
                 {
                     views.Add(view);
                 }
@@ -118,10 +118,10 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                             // Financial icons fill the grid column by column. With 6 icons there
                             // are 3 rows: (0,0), (1,0), (2,0), then the column moves to 1 and the
                             // row wraps to 0.
-                            currentColumn = currentRow == 2 ? currentColumn += 1 : currentColumn;
+                            currentColumn = currentRow == 2 ? currentColumn + 1 : currentColumn;
 
 
-                            currentRow = (currentRow >= (numberOfIcons / 2) - 1) ? currentRow = 0 : currentRow = currentRow + 1;
+                            currentRow = (currentRow >= (numberOfIcons / 2) - 1) ? 0 : currentRow + 1;
 
 
                         }
@@ -129,7 +129,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                         {
                             // Other views fill row by row, two per row. The row advances only
                             // after the right-hand column has been filled.
-                            currentRow = currentColumn != 0 ? currentRow += 1 : currentRow;
+                            currentRow = currentColumn != 0 ? currentRow + 1 : currentRow;
                             currentColumn = currentColumn == 1 ? 0 : 1;
                         }
                     }
@@ -158,36 +158,36 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 		/// </summary>
 		private View GetGraph(List<View> iconViews)
 		{
-            bool gtinegtive = false;
-			List<IconFinancialSubtitleControl> popupElements = new List<IconFinancialSubtitleControl>();
-			List<IconFinancialSubtitleControl> popupElements2 = new List<IconFinancialSubtitleControl>();
+            bool middleIsNegative = false;
+			List<IconFinancialSubtitleControl> activoElements = new List<IconFinancialSubtitleControl>();
+			List<IconFinancialSubtitleControl> pasivoElements = new List<IconFinancialSubtitleControl>();
 
 			IconFinancialSubtitleControl middleBottomGraph = iconViews.FirstOrDefault(x => ((IconFinancialSubtitleControl)x).Info.dato_grafico.tipo == "FONDO_MAN") as IconFinancialSubtitleControl;
 
 			foreach (var elem in iconViews.Where(x => ((IconFinancialSubtitleControl)x).Info.dato_grafico.tipo == "ACTIVO"))
 			{
-				popupElements.Add((IconFinancialSubtitleControl)elem);
+				activoElements.Add((IconFinancialSubtitleControl)elem);
 			}
 			foreach (var elem in iconViews.Where(x => ((IconFinancialSubtitleControl)x).Info.dato_grafico.tipo == "PASIVO"))
 			{
-				popupElements2.Add((IconFinancialSubtitleControl)elem);
+				pasivoElements.Add((IconFinancialSubtitleControl)elem);
 			}
 
 				// Each value keeps only its first five characters before it is parsed; a shorter
 				// one is padded with blanks, which the parse skips. A matching entry
 				// must also exist for each posicion (ACTIVO 0 and 1, PASIVO 0 to 2, one
 				// FONDO_MAN), or the lookup dereferences null.
-				var leftTopGraph = popupElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "0").Info.dato_grafico.valor.PadRight(6).Remove(5);
+				var leftTopGraph = activoElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "0").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var rightTopGraph = popupElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "1").Info.dato_grafico.valor.PadRight(6).Remove(5);
+				var rightTopGraph = activoElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "1").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
 				var middleBottomGraphText = middleBottomGraph.Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var leftBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "0").Info.dato_grafico.valor.PadRight(6).Remove(5);
+				var leftBottomGraph = pasivoElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "0").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var rightBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "1").Info.dato_grafico.valor.PadRight(6).Remove(5);
+				var rightBottomGraph = pasivoElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "1").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
-				var farRightBottomGraph = popupElements2.FirstOrDefault(x => x.Info.dato_grafico.posicion == "2").Info.dato_grafico.valor.PadRight(6).Remove(5);
+				var farRightBottomGraph = pasivoElements.FirstOrDefault(x => x.Info.dato_grafico.posicion == "2").Info.dato_grafico.valor.PadRight(6).Remove(5);
 
 				// The parse uses the current culture, so the decimal separator in valor must match
 				// the device culture.
@@ -203,10 +203,10 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             if (mb < 0)
             {
                 mb = -mb;
-                gtinegtive = true;
+                middleIsNegative = true;
             }
 
-				var rowss = new RowDefinitionCollection
+				var outerRows = new RowDefinitionCollection
 				{
 					new RowDefinition { Height = GridLength.Auto },
 					new RowDefinition { Height = new GridLength (15) },
@@ -219,12 +219,12 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 					RowSpacing = 0,
 					Padding = new Thickness(20, 0, 20, 5),
 					HorizontalOptions = LayoutOptions.FillAndExpand,
-					RowDefinitions = rowss
+					RowDefinitions = outerRows
 				};
 				// These star widths split the liability row in proportion to its values. For
 				// example, lb 30, rb 50 and frb 20 give 30%, 50% and 20% of the width. The same
 				// collection is later given to both the asset and liability grids.
-				var columnss = new ColumnDefinitionCollection
+				var barColumns = new ColumnDefinitionCollection
 				{
 					new ColumnDefinition { Width = new GridLength(lb, GridUnitType.Star) },
                     new ColumnDefinition { Width = new GridLength(rb, GridUnitType.Star) },
@@ -233,14 +233,14 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 				var middleGraph = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = middleBottomGraph.GetColorForFinancial() };
 
 
-            ColumnDefinitionCollection halper;
+            ColumnDefinitionCollection middleColumns;
 
             // The middle bar sits in column 1, between two spacer columns. When the value is
             // negative, the spacers are lt on the left and rb + frb on the right. Otherwise they
             // are lb and rt. The bar's horizontal offset therefore depends on the sign.
-            if (gtinegtive)
+            if (middleIsNegative)
             {
-                halper = new ColumnDefinitionCollection
+                middleColumns = new ColumnDefinitionCollection
                       {
                         new ColumnDefinition { Width = new GridLength (lt, GridUnitType.Star) },
                         new ColumnDefinition { Width = new GridLength (mb, GridUnitType.Star) },
@@ -249,7 +249,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             }   
             else
             {
-                halper = new ColumnDefinitionCollection
+                middleColumns = new ColumnDefinitionCollection
                       {
                         new ColumnDefinition { Width = new GridLength (lb, GridUnitType.Star) },
                         new ColumnDefinition { Width = new GridLength (mb, GridUnitType.Star) },
@@ -259,46 +259,46 @@ namespace Ixtania.XForms.Controls.InfoBlocks
            
                 // This grid spans all three outer rows and is added first, so the middle bar is
                 // drawn behind the asset and liability rows.
-                var halpergrid = new Grid
+                var middleGrid = new Grid
 				{
 					Padding = new Thickness(0, 15, 0, 0),
 					ColumnSpacing = 0,
 					RowSpacing = 0,
-					ColumnDefinitions = halper
+					ColumnDefinitions = middleColumns
 				};
 				Grid.SetColumn(middleGraph, 1);
 
-				halpergrid.Children.Add(middleGraph);
+				middleGrid.Children.Add(middleGraph);
 
 				var activoRows = new RowDefinitionCollection
 				{
 					new RowDefinition { Height = GridLength.Auto },
 					new RowDefinition { Height = new GridLength(14) }
 				};
-				var gritd = new Grid { RowDefinitions = activoRows, ColumnDefinitions = columnss, ColumnSpacing = 0, RowSpacing = 0, Padding = new Thickness(0, 5, 0, 0) };
+				var activoGrid = new Grid { RowDefinitions = activoRows, ColumnDefinitions = barColumns, ColumnSpacing = 0, RowSpacing = 0, Padding = new Thickness(0, 5, 0, 0) };
 
-				var backTicketsLegend = new Label { FontSize = 14, Text = "ACTIVO", VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Start, HorizontalOptions = LayoutOptions.StartAndExpand };
-            var leftTopBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = popupElements.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 0).FirstOrDefault().GetColorForFinancial() };
-            var rightTopBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = popupElements.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 1).FirstOrDefault().GetColorForFinancial() };
+				var activoLegend = new Label { FontSize = 14, Text = "ACTIVO", VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Start, HorizontalOptions = LayoutOptions.StartAndExpand };
+            var leftTopBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = activoElements.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 0).FirstOrDefault().GetColorForFinancial() };
+            var rightTopBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = activoElements.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 1).FirstOrDefault().GetColorForFinancial() };
 
 				var pasivoRows = new RowDefinitionCollection
 				{
 					new RowDefinition { Height = GridLength.Auto },
 					new RowDefinition { Height = new GridLength(14) }
 				};
-				var pasivogritd = new Grid { RowDefinitions = pasivoRows, ColumnDefinitions = columnss, ColumnSpacing = 0, RowSpacing = 0, Padding = new Thickness(0, 0, 0, 10) };
+				var pasivoGrid = new Grid { RowDefinitions = pasivoRows, ColumnDefinitions = barColumns, ColumnSpacing = 0, RowSpacing = 0, Padding = new Thickness(0, 0, 0, 10) };
 				var pasivoLegend = new Label { FontSize = 14, Text = "PASIVO", VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalTextAlignment = TextAlignment.Start, HorizontalOptions = LayoutOptions.StartAndExpand };
-				var leftBottomBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = popupElements2.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 0).FirstOrDefault().GetColorForFinancial() };
-				var rightBottomBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = popupElements2.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 1).FirstOrDefault().GetColorForFinancial() };
-				var farRightBottomBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = popupElements2.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 2).FirstOrDefault().GetColorForFinancial() };
-				Grid.SetRowSpan(halpergrid, 3);
-				Grid.SetColumnSpan(halpergrid, 3);
-				outerGrid.Children.Add(halpergrid);
-				Grid.SetRow(backTicketsLegend, 0);
-				Grid.SetColumnSpan(backTicketsLegend, 3);
-				gritd.Children.Add(backTicketsLegend);
+				var leftBottomBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = pasivoElements.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 0).FirstOrDefault().GetColorForFinancial() };
+				var rightBottomBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = pasivoElements.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 1).FirstOrDefault().GetColorForFinancial() };
+				var farRightBottomBG = new BoxView { VerticalOptions = LayoutOptions.Fill, BackgroundColor = pasivoElements.Where(x => Convert.ToInt32(x.Info.dato_grafico.posicion) == 2).FirstOrDefault().GetColorForFinancial() };
+				Grid.SetRowSpan(middleGrid, 3);
+				Grid.SetColumnSpan(middleGrid, 3);
+				outerGrid.Children.Add(middleGrid);
+				Grid.SetRow(activoLegend, 0);
+				Grid.SetColumnSpan(activoLegend, 3);
+				activoGrid.Children.Add(activoLegend);
 			// The asset row splits its width in proportion to lt and rt only.
-			var halpergrid2 = new Grid()
+			var activoBarsGrid = new Grid()
 			{
 				RowSpacing = 0,
 				ColumnSpacing = 0,
@@ -308,31 +308,31 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 				}
 			};
 			Grid.SetColumn(leftTopBG, 0);
-				halpergrid2.Children.Add(leftTopBG);
+				activoBarsGrid.Children.Add(leftTopBG);
 				Grid.SetColumn(rightTopBG, 1);
-				halpergrid2.Children.Add(rightTopBG);
+				activoBarsGrid.Children.Add(rightTopBG);
 
-				Grid.SetColumnSpan(halpergrid2, 3);
-				Grid.SetRow(halpergrid2, 1);
-				gritd.Children.Add(halpergrid2);
+				Grid.SetColumnSpan(activoBarsGrid, 3);
+				Grid.SetRow(activoBarsGrid, 1);
+				activoGrid.Children.Add(activoBarsGrid);
 				Grid.SetRow(pasivoLegend, 0);
 				Grid.SetColumnSpan(pasivoLegend, 3);
-				pasivogritd.Children.Add(pasivoLegend);
+				pasivoGrid.Children.Add(pasivoLegend);
 				Grid.SetRow(leftBottomBG, 1);
 				Grid.SetColumn(leftBottomBG, 0);
-				pasivogritd.Children.Add(leftBottomBG);
+				pasivoGrid.Children.Add(leftBottomBG);
 				Grid.SetRow(rightBottomBG, 1);
 				Grid.SetColumn(rightBottomBG, 1);
-				pasivogritd.Children.Add(rightBottomBG);
+				pasivoGrid.Children.Add(rightBottomBG);
 				Grid.SetRow(farRightBottomBG, 1);
 				Grid.SetColumn(farRightBottomBG, 2);
-				pasivogritd.Children.Add(farRightBottomBG);
-				Grid.SetRow(gritd, 0);
-				Grid.SetColumnSpan(gritd, 3);
-				outerGrid.Children.Add(gritd);
-				Grid.SetRow(pasivogritd, 2);
-				Grid.SetColumnSpan(pasivogritd, 3);
-             outerGrid.Children.Add(pasivogritd);
+				pasivoGrid.Children.Add(farRightBottomBG);
+				Grid.SetRow(activoGrid, 0);
+				Grid.SetColumnSpan(activoGrid, 3);
+				outerGrid.Children.Add(activoGrid);
+				Grid.SetRow(pasivoGrid, 2);
+				Grid.SetColumnSpan(pasivoGrid, 3);
+             outerGrid.Children.Add(pasivoGrid);
             return outerGrid;
           
 		}
