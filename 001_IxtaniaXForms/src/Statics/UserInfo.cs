@@ -87,7 +87,7 @@ namespace Ixtania.XForms.Statics
         {
             if (SessionData != null)
             {
-                // The type is read back from the last stored session. LIMITED and REGISTERED open
+                // The type is read back from the last stored session. CUSTOMER and REGISTERED open
                 // the browser; any other type, and having no session at all, open the welcome
                 // page.
                 Type = sUserService.SetLastSession();

@@ -46,7 +46,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                     CONST_FONT_SIZE_SMALL = 9;
 				});
 
-            var content1 = new StackLayout()
+            var content = new StackLayout()
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -65,7 +65,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 
             titleAndBody.Children.Add(new Label { Text = chartBlock.ChartTitle, FontAttributes = FontAttributes.Bold });
 
-            content1.Children.Add(titleAndBody);
+            content.Children.Add(titleAndBody);
 
             var HasDateprops = chartBlock.Valores.Any(x => x.DateX.HasValue);
 			if (HasDateprops)
@@ -84,16 +84,16 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             
             var plotView = GetPlot(chartBlock);
 
-            content1.Children.Add(plotView);
+            content.Children.Add(plotView);
 
-			Content = content1;
+			Content = content;
         }
 
         /// <summary>
         /// Shortens tick labels with K, M and B for thousands, millions and 10^12, e.g. 2500 gives
         /// "2.5K" and 3000000 gives "3M". Negative values fall into the first branch unchanged.
         /// </summary>
-        static string _formatter(double d)
+        static string FormatAxisLabel(double d)
         {
             if (d < 1000)
                 return string.Format("{0}", d);
@@ -185,7 +185,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                 AxisTitleDistance = 15,
                 TextColor = TEXT_COLOR,
                 FontSize = CONST_FONT_SIZE,
-                LabelFormatter = _formatter,
+                LabelFormatter = FormatAxisLabel,
                 FontWeight = fontWeight,
                 Position = AxisPosition.Right,
                 MajorStep = cantiStep,

@@ -34,7 +34,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 
 			// The 16-unit first column holds the 15×15 colour square with a small margin. The star
 			// column takes the rest of the width for the name.
-			var descirptionTable = new Grid {
+			var descriptionTable = new Grid {
 				RowDefinitions = {
 					new RowDefinition{ Height = new GridLength (1, GridUnitType.Star) }
 				},
@@ -58,7 +58,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 				WidthRequest = 15
 			};
 
-			descirptionTable.Children.Add (colorContainer, 0, 0);
+			descriptionTable.Children.Add (colorContainer, 0, 0);
 
 
 			var descriptionLabel = new Label {
@@ -83,7 +83,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 			};
 
 			descriptionInnerTable.Children.Add (descriptionLabel, 0, 0);
-			descirptionTable.Children.Add (descriptionInnerTable, 1, 0);
+			descriptionTable.Children.Add (descriptionInnerTable, 1, 0);
 
 			var textLabel = new Label {
 				Text = info.Text,
@@ -136,7 +136,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 			};
 
 			// The description row spans columns 0 and 1, so it stops before the icon column.
-			table.Children.Add (descirptionTable, 0, 2, 0, 1);
+			table.Children.Add (descriptionTable, 0, 2, 0, 1);
 
 			table.Children.Add (textLabel, 0, 1, 1, 2);
 			// The icon sits in the Auto column. Column 3 keeps a 10-unit gap to the right edge.

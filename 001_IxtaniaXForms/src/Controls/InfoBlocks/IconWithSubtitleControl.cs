@@ -12,8 +12,8 @@ namespace Ixtania.XForms.Controls.InfoBlocks
     {
         public IconWithSubtitleInfo info { get; private set; }
         private int TextSize = 16;
-        private int TitletSize = 14;
-        private int SubTitletSize = 13;
+        private int TitleSize = 14;
+        private int SubTitleSize = 13;
 
         public IconWithSubtitleControl(IconWithSubtitleInfo info)
         {
@@ -51,8 +51,8 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             Device.OnPlatform(() => {
 
                 this.TextSize = 13;
-                this.TitletSize = 11;
-                this.SubTitletSize = 10;
+                this.TitleSize = 11;
+                this.SubTitleSize = 10;
             });
             
 
@@ -99,7 +99,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                 Children = {
                 new Label {
 
-                    FontSize= this.SubTitletSize,
+                    FontSize= this.SubTitleSize,
                     Text = info.Subtitle,
                     VerticalTextAlignment = TextAlignment.End,
                     HorizontalTextAlignment = TextAlignment.Start,

@@ -53,21 +53,21 @@ namespace Ixtania.XForms.Controls.InfoBlocks
                 // Both fields start masked, matching the switch's initial off state.
                 currentPassword.IsPassword = newPassword.IsPassword = !e.Value;
             };
-            var swichLayoutLabel = new Label
+            var switchLayoutLabel = new Label
             {
                 TextColor = Palette.GroupTitlesTextColor,
                 Text = "Mostrar contraseñas"
             };
             // Tapping the label flips the switch, which raises Toggled and updates both fields the
             // same way as a direct toggle.
-            swichLayoutLabel.GestureRecognizers.Add(new TapGestureRecognizer((view) =>
+            switchLayoutLabel.GestureRecognizers.Add(new TapGestureRecognizer((view) =>
             {
                 showPasswordSwitch.IsToggled = !showPasswordSwitch.IsToggled;
             }));
             showPasswordLayout = new StackLayout { Orientation = StackOrientation.Horizontal,
                 Children =
                 {
-                    swichLayoutLabel,
+                    switchLayoutLabel,
                     showPasswordSwitch
                 }
             };

@@ -15,13 +15,13 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             this.VerticalOptions = LayoutOptions.FillAndExpand;
             // The first column is Auto so it is as wide as the circle. The name takes all the
             // remaining width in the Star column.
-            ColumnDefinitionCollection s = new ColumnDefinitionCollection();
-            s.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
-            s.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            this.ColumnDefinitions = s;
-            RowDefinitionCollection by = new RowDefinitionCollection();
-            by.Add(new RowDefinition { Height = new GridLength(50) });
-            this.RowDefinitions = by;
+            ColumnDefinitionCollection columns = new ColumnDefinitionCollection();
+            columns.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
+            columns.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            this.ColumnDefinitions = columns;
+            RowDefinitionCollection rows = new RowDefinitionCollection();
+            rows.Add(new RowDefinition { Height = new GridLength(50) });
+            this.RowDefinitions = rows;
             this.Children.Add(
                 new ColorCircleWithText(elementBlock.IconColor,elementBlock.IconText)
                 {

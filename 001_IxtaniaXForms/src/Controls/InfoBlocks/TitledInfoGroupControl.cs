@@ -140,9 +140,9 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             // Items fill two columns left to right, wrapping to a new row after every second one.
             // rowCount uses integer division, so with an odd count the last item's row has no
             // definition of its own; e.g. 5 items give 2 defined rows but use rows 0 to 2.
-            var columnCount = (block.Cabecera.Valores.ParsedData.Count());
+            var itemCount = (block.Cabecera.Valores.ParsedData.Count());
             var colCount = 2;
-            var rowCount = columnCount / colCount;
+            var rowCount = itemCount / colCount;
 
             ColumnDefinitionCollection cols = new ColumnDefinitionCollection();
             RowDefinitionCollection rows = new RowDefinitionCollection();

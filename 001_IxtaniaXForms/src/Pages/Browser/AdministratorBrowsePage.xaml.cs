@@ -161,7 +161,7 @@ namespace Ixtania.XForms.Pages.Browser
 		}
 
 		// ========================================================================== //
-		// RESULTS HANDLINZ
+		// RESULTS HANDLING
 		// ========================================================================== //
 		void Results_ItemTapped(object sender, ItemTappedEventArgs e)
 		{

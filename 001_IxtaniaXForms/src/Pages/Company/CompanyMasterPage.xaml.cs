@@ -405,14 +405,14 @@ namespace Ixtania.XForms.Pages.Company
 
         void AppendLabel(string text, Action action)
         {
-            var l = new UnderlinedLabel()
+            var label = new UnderlinedLabel()
             {
                 Text = text,
                 TextColor = Palette.TextColor,
                 HorizontalTextAlignment = TextAlignment.Center
             };
 
-            l.GestureRecognizers.Add(new TapGestureRecognizer()
+            label.GestureRecognizers.Add(new TapGestureRecognizer()
             {
                 NumberOfTapsRequired = 1,
                 Command = new Command(() => { action.Invoke(); })
@@ -422,7 +422,7 @@ namespace Ixtania.XForms.Pages.Company
             {
                 Padding = new Thickness(5, 10, 5, 10),
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
-                Children = { l }
+                Children = { label }
             };
 
             headerStack.Children.Add(stack);

@@ -10,11 +10,11 @@ using Ixtania.XForms.Data.Interfaces.Admin.Model;
 
 namespace Ixtania.XForms.ViewModels.Admin
 {
-	/// <summary>
-	/// This field is never used here.
-	/// </summary>
 	public class AdminPageBuilder
 	{
+		/// <summary>
+		/// This field is never used here.
+		/// </summary>
 		static CancellationTokenSource cts;
 
 		public static async Task<AdminPage> Build (IAdminService adminService, RedirectData redir)

@@ -407,11 +407,11 @@ namespace Ixtania.XForms.ViewModels.Browser
             {
                 List<string> tokens = matchString.ToString().ToUpperInvariant().Split(' ').ToList();
 
-                List<string> useri = inputString.ToString().Split(' ').ToList();
+                List<string> words = inputString.ToString().Split(' ').ToList();
 
                 FormattedString formattedString = new FormattedString();
 
-                foreach (var Palabra in useri)
+                foreach (var Palabra in words)
                 {
                     if (tokens.Any(x => x == Palabra.ToUpperInvariant()))
                     {

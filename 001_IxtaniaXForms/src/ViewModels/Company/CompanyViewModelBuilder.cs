@@ -89,9 +89,9 @@ namespace Ixtania.XForms.ViewModels.Company
         {
             var ret = new List<string>();
 
-            var addressValue = allValuesWithoutGrouping.FirstOrDefault(x => comparer(x));
-            if (addressValue != null)
-                ret.Add(addressValue.Valor);
+            var matchingValue = allValuesWithoutGrouping.FirstOrDefault(x => comparer(x));
+            if (matchingValue != null)
+                ret.Add(matchingValue.Valor);
 
             return ret;
         }
