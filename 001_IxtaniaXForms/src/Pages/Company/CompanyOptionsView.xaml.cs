@@ -40,7 +40,7 @@ namespace Ixtania.XForms.Pages.Company
 			// top padding.
 			this.HeightRequest = 125;
 			if (Device.OS == TargetPlatform.iOS) {
-				this.HeightRequest += 40;
+				this.HeightRequest += TOP_MARGIN;
 			}
 			this.IsFullScreen = true;
 

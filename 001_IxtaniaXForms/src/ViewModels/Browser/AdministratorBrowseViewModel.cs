@@ -54,7 +54,7 @@ namespace Ixtania.XForms.ViewModels.Browser
         public AdministratorBrowseViewModel(BrowserViewModel parent) : base()
         {
             Parent = parent;
-            searchHistoryManager = new SearchHistory("Administrator.SearchHistory");
+            searchHistoryManager = new SearchHistory(PreferencesKeys.ADMINISTRATOR_SEARCH_HISTORY);
         }
 
         public async Task SearchAsync()

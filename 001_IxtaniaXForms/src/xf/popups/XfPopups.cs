@@ -16,7 +16,7 @@ namespace xf.popups
             var args = new PopupArguments(popup);
             // The page is the message sender. The returned task only completes once a subscriber
             // to this message sets a result on args.
-            MessagingCenter.Send(page, "xf.popups.DisplayPopup", args);
+            MessagingCenter.Send(page, Messages.DisplayPopupMessage, args);
             return args.Result.Task;
         }
     }
