@@ -42,7 +42,7 @@ namespace Ixtania.XForms.Controls
 		{
 			// While the placeholder is chosen this returns null, even if the stored property holds
 			// a value.
-			get { if (base.SelectedIndex == DEFAULT_ELEMENT_INDEX) { return null; } else { return (object)GetValue(SelectedItemProperty); } }
+			get { if (base.SelectedIndex == DEFAULT_ELEMENT_INDEX) { return null; } else { return GetValue(SelectedItemProperty); } }
 			set
 			{
 				this.SetValue(SelectedItemProperty, value);

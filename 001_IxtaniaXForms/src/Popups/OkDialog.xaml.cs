@@ -27,7 +27,6 @@ namespace Ixtania.XForms.Popups
 			this.messageKey = messageKey;
 			this.buttonKey = buttonKey;
 
-			var localization = DependencyService.Get<ILocalizationService>();
 			Builder();
 		}
 

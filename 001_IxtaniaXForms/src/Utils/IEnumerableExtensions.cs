@@ -27,7 +27,7 @@ namespace Ixtania.XForms.Utils
 				element = enumerator.Current;
 			}
 
-			return element as T;
+			return element;
 		}
 	}
 }

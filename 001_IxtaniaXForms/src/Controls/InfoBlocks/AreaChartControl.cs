@@ -148,7 +148,6 @@ namespace Ixtania.XForms.Controls.InfoBlocks
 
         AreaSeries BuildSeriesData(AreaChartInfo chartBlock)
         {
-            var points = chartBlock.Points;
             var series = new AreaSeries() { MarkerType = MarkerType.Circle, MarkerSize = 6, CanTrackerInterpolatePoints = false, Fill = OxyColor.FromArgb(255, 35, 209, 156), MarkerFill = OxyColor.FromRgb(24, 163, 121) };
 
 			Device.OnPlatform(

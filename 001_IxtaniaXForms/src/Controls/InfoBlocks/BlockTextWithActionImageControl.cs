@@ -19,8 +19,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             this.IsClippedToBounds = true;
             action = tapAction;
             this.Orientation = StackOrientation.Horizontal;
-            // The duplicate assignment has the same effect as a single one.
-            this.HorizontalOptions = this.HorizontalOptions = LayoutOptions.FillAndExpand;
+            this.HorizontalOptions = LayoutOptions.FillAndExpand;
             this.Children.Add(
                 AddBlockTextControlToView(textBlock, imageUrl));
             // The whole row and the inner text control both get their own tap recognizer. Both

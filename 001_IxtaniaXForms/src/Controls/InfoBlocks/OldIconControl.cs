@@ -25,8 +25,7 @@ namespace Ixtania.XForms.Controls.InfoBlocks
             Info = iconInfo;
             Layout.Spacing = 0;
             Layout.Orientation = StackOrientation.Vertical;
-            // The double assignment only sets HorizontalOptions to Start.
-            HorizontalOptions = HorizontalOptions = LayoutOptions.Start;
+            HorizontalOptions = LayoutOptions.Start;
             // Rows stack vertically in call order, so the title row must be added before the image
             // row.
             AddTitleRow(iconInfo.Name);

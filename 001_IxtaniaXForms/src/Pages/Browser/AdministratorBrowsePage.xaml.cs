@@ -208,9 +208,6 @@ namespace Ixtania.XForms.Pages.Browser
 					this.Results.IsVisible = true;
 					this.customSearchBar.CancelButtonIsVisible = true;
 
-                    this.SearchResultsContainer.IsVisible = true;
-                    this.customSearchBar.CancelButtonIsVisible = true;
-
 					this.Header.Padding = new Thickness(0);
 					this.FiltersContainer.Padding = new Thickness(40, 20, 40, 20);
 
@@ -291,7 +288,7 @@ namespace Ixtania.XForms.Pages.Browser
                         // The padding ignores the animated value and is set straight to minus the
                         // header height minus 10. For example, a header 60 high gives a top
                         // padding of -70.
-                        MainLayout.Padding = new Thickness(0, -(Header.Height * 1 + 10), 0, 0);
+                        MainLayout.Padding = new Thickness(0, -(Header.Height + 10), 0, 0);
                     },
                     0,
                     1,
@@ -321,7 +318,7 @@ namespace Ixtania.XForms.Pages.Browser
                     {
                         // This always sets the top padding to 0, which undoes the slide-out
                         // offset.
-                        MainLayout.Padding = new Thickness(0, -Header.Height * 0, 0, 0);
+                        MainLayout.Padding = new Thickness(0, 0, 0, 0);
                     },
                     1,
                     0,

@@ -119,7 +119,6 @@ namespace Ixtania.XForms.Pages.Login
 
 		void ProcessException (Exception exception) 
 		{
-			ILocalizationService localization = DependencyService.Get<ILocalizationService>();
 			this.DisplayOkDialog (TextResources.Global_Error, exception.Message);
 		}
 

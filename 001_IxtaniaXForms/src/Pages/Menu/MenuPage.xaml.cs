@@ -55,10 +55,8 @@ namespace Ixtania.XForms.Pages.Menu
 				{
 					try
 					{
-						App myApp = App.Current;
-
 						Ixtania.XForms.Data.Interfaces.User.Model.UserDataResult userData = await DependencyService.Get<IUserService>().GetUserData();
-						await myApp.GoToUserProfile(new UserViewModel(userData));
+						await App.Current.GoToUserProfile(new UserViewModel(userData));
 					}
 					finally
 					{

@@ -60,14 +60,11 @@ namespace Ixtania.XForms.Pages.Research
 
             List<ContactModel> contacts = new List<ContactModel> ();
 
-            bool IsIOS = false;
-
             string selectedTelephoneNumber = "";
 
             // Only iOS fills the contact list here; on other platforms it stays empty.
             Device.OnPlatform (() => {
                 contacts = GetContacts_iOS ();
-                IsIOS = true;
             });
 
             // With no contacts listed, the platform picker opens instead; any failure there is

@@ -23,7 +23,7 @@ namespace Ixtania.XForms.Pages.RootNavigation
 				// app's Navigation is then pointed at this stack, so Detail must be set first.
 				Detail = new CustomNavigationPage (detailPage);
 
-			(App.Current as App).Navigation = Detail.Navigation;
+			App.Current.Navigation = Detail.Navigation;
 
 			this.PropertyChanged += (s, e) => {
 				if (e.PropertyName == "IsPresented") {

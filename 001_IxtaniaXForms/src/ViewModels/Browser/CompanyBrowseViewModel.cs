@@ -34,7 +34,7 @@ namespace Ixtania.XForms.ViewModels.Browser
         public CompanyBrowseViewModel(BrowserViewModel parent):base(null)
         {
             Parent = parent;
-            searchHistoryManager = new SearchHistory("Location.SearchHistory");
+            searchHistoryManager = new SearchHistory(Data.Interfaces.Platform.PreferencesKeys.COMPANY_SEARCH_HISTORY);
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace Ixtania.XForms.ViewModels.Browser
         {
             IsBusy = true;
             try {
-                var result = await sCompanyBrowseService.SearchAsync(lastSearchTerm, SelectedProvince?.Codigo, (Convert.ToInt32(GetSelectedCompanyType())), LastPaginationData.Posteriores);
+                var result = await sCompanyBrowseService.SearchAsync(lastSearchTerm, SelectedProvince?.Codigo, (int)GetSelectedCompanyType(), LastPaginationData.Posteriores);
                 AddSearchResults(ConvertWebServiceResultsToViewModel(result), result.Dato_Listado.Paginacion);
             } finally {
                 IsBusy = false;
@@ -370,7 +370,7 @@ namespace Ixtania.XForms.ViewModels.Browser
         {
             if (!string.IsNullOrEmpty(inputString) && !string.IsNullOrEmpty(matchString))
             {
-                string token = matchString.ToString().ToUpperInvariant();
+                string token = matchString.ToUpperInvariant();
                 string[] tokens = inputString.ToUpperInvariant().Split(new string[] { token }, System.StringSplitOptions.None);
                 var formattedString = new FormattedString();
 
@@ -405,9 +405,9 @@ namespace Ixtania.XForms.ViewModels.Browser
         {
             if (!string.IsNullOrEmpty(inputString) && !string.IsNullOrEmpty(matchString))
             {
-                List<string> tokens = matchString.ToString().ToUpperInvariant().Split(' ').ToList();
+                List<string> tokens = matchString.ToUpperInvariant().Split(' ').ToList();
 
-                List<string> words = inputString.ToString().Split(' ').ToList();
+                List<string> words = inputString.Split(' ').ToList();
 
                 FormattedString formattedString = new FormattedString();
 

@@ -55,8 +55,7 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
             /// </summary>
             public InfoGroup Build(ValueGroup group)
             {
-                InfoGroup infoGroup = null;
-                infoGroup = BuildInfoGroup(group);
+                InfoGroup infoGroup = BuildInfoGroup(group);
                 if (!string.IsNullOrEmpty(group.Tipo) && group.Tipo.ToLower().Equals(ESCALA_NAME) && group.Escala != null)
                 {
                     BuildScaleControl(infoGroup, group);

@@ -166,7 +166,7 @@ namespace Ixtania.XForms.ViewModels.InfoBlocks
 				}
 				else if (infoElement is TitledInfoGroup)
 				{
-					return new TitledInfoGroupControl((InfoGroup)(TitledInfoGroup)infoElement);
+					return new TitledInfoGroupControl((InfoGroup)infoElement);
 				}
 			}
 			throw new NotSupportedException("This InfoBlock Type is not supported.");

@@ -13,8 +13,7 @@ namespace Ixtania.XForms.ViewModels.UserProfile
         /// </summary>
         public static UserProfileViewModel Build(UserDataResult serviceResponse)
         {
-            UserProfileViewModel viewModel = new UserViewModel(serviceResponse);
-            return viewModel;
+            return new UserViewModel(serviceResponse);
         }
 
     }
