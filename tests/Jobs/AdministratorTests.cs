@@ -53,7 +53,7 @@ namespace Ixtania.Tests.Jobs
 
                 user.Tap("Cancelar");
                 var bar = user.Find<SearchBar>(x => true, "the bar");
-                user.Until(() => bar.IsFocused, "the history");
+                user.Until(() => bar.IsFocused && user.Rows<object>(results).Length == 0, "the history");
                 Assert.Equal(new[] { "juan" }, user.Rows<string>(user.Find<ListView>("SearchHistory")));
 
                 user.Search("norvanta");

@@ -78,6 +78,7 @@ namespace Ixtania.Tests.Jobs
                 var results = user.Results;
                 user.Until(() => user.Rows<object>(results).Length == 1, "the result");
                 user.Tap("Cancelar");
+                user.Until(() => user.Rows<object>(results).Length == 0, "the search cleared");
                 var history = user.Find<ListView>("SearchHistory");
                 Assert.Equal(new[] { "ventures" }, user.Rows<string>(history));
                 Assert.Equal(new[] { "ventures" }, user.OnMain(() => DependencyService.Get<IPreferencesService>().GetKey<string[]>("Location.SearchHistory")));
