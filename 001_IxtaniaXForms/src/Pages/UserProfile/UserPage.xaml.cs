@@ -124,12 +124,6 @@ namespace Ixtania.XForms.Pages.UserProfile{
                     valid = true;
             }
 
-            // When the session value exists but fails the pattern, ViewModel.Email alone decides.
-            // A null session value always gives false.
-            if (currentEmail != null && !(new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(currentEmail).Success) && ViewModel.Email != null && new Regex("^[\\w!#$%&'*+\\-/=?\\^_`{|}~]+(\\.[\\w!#$%&'*+\\-/=?\\^_`{|}~]+)*@((([\\-\\w]+\\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\\.){3}[0-9]{1,3}))$").Match(ViewModel.Email).Success){
-                valid = true;
-            }
-
             return valid;
         }
 
